@@ -1,0 +1,118 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Xml.Serialization;
+
+using Data_Collector.WSGeocode;
+
+namespace Data_Collector
+{
+    /// <summary>
+    /// Wraps a shared web service proxy and turns a latitude and longitude pair into a single
+    /// display address.
+    /// </summary>
+    public class ReverseGeocoder
+    {     
+        private const string username = "YOUR_USERNAME";
+        private const string password = "YOUR_PASSWORD";
+
+        private string address;
+        private double latitude, longitude;
+        /// <summary>
+        /// Static, so every instance shares one proxy; a web error replaces it for all of them.
+        /// </summary>
+        private static WSGeocode.WSGeocode wsg = new WSGeocode.WSGeocode();
+        
+        public ReverseGeocoder()
+        {
+            if (wsg != null)
+            {
+                InitAuthentication();
+            }
+        }
+
+        private void InitAuthentication()
+        {
+            wsg.PreAuthenticate = true;
+            wsg.Credentials = new NetworkCredential(username, password);
+        }
+
+        /// <summary>
+        /// Reverse geocodes the given coordinates into a line of address.
+        /// </summary>
+        /// <returns>the formatted address</returns>
+        public String ReverseGeocodeGeomicro(double lat, double lon)
+        {
+            // Longitude goes before latitude in the service call, so the fields are stored first
+            // and read by GetAddressAsync.
+            WebException we;
+            Exception e;
+            latitude = lat;
+            longitude = lon;
+            try // Gets the response from the server, retrying once on a web error
+            {               
+                GetAddressAsync();               
+            }
+            catch (WebException e1)
+            {
+                we = e1;
+                // A web error gets one retry on a fresh proxy with credentials set again; a second
+                // failure is logged and the last address is returned.
+                wsg = new WSGeocode.WSGeocode();
+
+                InitAuthentication();
+
+                try
+                {
+                    GetAddressAsync();
+                }
+
+                catch (Exception e2)
+                {
+                    e = e2;
+                    // The address field is not cleared per call, so after a failed retry a
+                    // previous call's address can still be returned.
+                    if (address == null)
+                    {
+                        Error_Reporting.ErrorLog.CreateLog("ReverseGeocoder: " + e.Message);
+                    }
+                }
+            }
+            catch(Exception e3) 
+            {
+                e = e3;
+                Error_Reporting.ErrorLog.CreateLog("Reverse Geocoder: " + e.Message);
+
+                return null;
+            }
+
+            return address;
+        }
+
+        private void GetAddressAsync()
+        {
+            WSGeocode.Address i = null;
+            Location j;
+
+            var caller = wsg.BeginReverseGeocode("", longitude, latitude, null, null);
+            // The wait result is ignored: after 10 seconds EndReverseGeocode is still called and
+            // blocks until the call ends.
+            caller.AsyncWaitHandle.WaitOne(10000, false);
+            Location[] nj = wsg.EndReverseGeocode(caller);
+
+            // An empty result array throws here and is reported to the caller as a failure.
+            j = nj[0];
+
+            i = j.address;
+
+            if (i == null)
+            {
+                address = null;
+                return;
+            }
+
+            address = i.displayText;
+        }
+
+    }
+}
