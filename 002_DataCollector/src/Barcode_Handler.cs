@@ -84,9 +84,8 @@ namespace Data_Collector
             // preference is applied only when UpdateBarcodePreferences runs.
             this._allow_duplicates = true;
             this.scanBarcode = new ScanBarcode();
-            // CodeBase on the device is a plain file path, so GetDirectoryName gives the install
-            // folder.
-            file_name = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Data";
+            // CodeBase is a file URI; its local path's folder is the install folder.
+            file_name = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + "\\Data";
             if (!System.IO.Directory.Exists(file_name))
             {
                 System.IO.Directory.CreateDirectory(file_name);

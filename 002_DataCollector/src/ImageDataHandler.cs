@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Drawing;
 using System.Drawing.Imaging;
-using Microsoft.WindowsMobile.Samples.Location;
 using Data_Collector;
 using H1xSDK;
 using System.Windows.Forms;
@@ -69,15 +68,13 @@ namespace Data_Collector
             imageCapturer = null;
             readImageDatas = null;
 
-            imageStorageFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-            // CodeBase is a URI, so a "file:" prefix plus its separator (six characters) is cut
-            // off to leave a plain path.
-            if(imageStorageFilePath.Contains("file:"))
-                imageStorageFilePath = imageStorageFilePath.Substring(6);
+            // CodeBase is a URI; its local path is a plain path.
+            imageStorageFilePath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             imageStorageFilePath += "\\Data\\";
-            imageStoragePath = imageStorageFilePath;
+            // The images folder is handed to System.Drawing, which needs the platform's separator.
+            imageStoragePath = imageStorageFilePath.Replace('\\', Path.DirectorySeparatorChar);
             imageStorageFilePath += imageStorageFilename;
-            imageStoragePath += imageStorageFolder + "\\";
+            imageStoragePath += imageStorageFolder + Path.DirectorySeparatorChar;
             
 
             imageCapturer = new CaptureImage();
@@ -223,9 +220,9 @@ namespace Data_Collector
             if (imageFileType == CaptureImage.ImageFormat.JPEGFormat)
                 imageCapturer.JPGQuality = imageJPEGQuality;
 
-            // The imager takes the folder without its trailing backslash and adds the extension
+            // The imager takes the folder without its trailing separator and adds the extension
             // itself.
-            ReturnValues result = imageCapturer.TakeSnapShot(imageStoragePath.Substring(0, imageStoragePath.LastIndexOf('\\')), imageFilename);           
+            ReturnValues result = imageCapturer.TakeSnapShot(imageStoragePath.Substring(0, imageStoragePath.LastIndexOf(Path.DirectorySeparatorChar)), imageFilename);           
 
             if (result != ReturnValues.Succeed)
                 throw new Exception(result.ToString());

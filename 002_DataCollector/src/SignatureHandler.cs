@@ -15,15 +15,16 @@ namespace Data_Collector
 {
     public class SignatureHandler : Control, IDataHandler
     {
-        private static string AppPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName()
-                                                                  .CodeBase);
+        private static string AppPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName()
+                                                                  .CodeBase).LocalPath);
 
         private Bitmap BackGroundImage;
         private ArrayList Points = new ArrayList();
         private Pen SignaturePen = new Pen(Color.Black, 2);
         private Graphics GraphicsHandle;
         private string TextFilePath = AppPath + "\\Data\\Signatures\\Text\\";
-        private string ImageFilePath = AppPath + "\\Data\\Signatures\\Images\\";
+        // Handed to System.Drawing, which needs the platform's separator.
+        private string ImageFilePath = (AppPath + "\\Data\\Signatures\\Images\\").Replace('\\', Path.DirectorySeparatorChar);
         private bool CaptureMouseCoordinates;
         private Point LastMouseCoordinates = new Point(0, 0);
         private string Delimiter = ",";

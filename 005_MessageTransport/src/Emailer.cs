@@ -41,7 +41,7 @@ namespace Message_Transport
         /// <summary>
         /// Temp folder beside the executable; CleanupConnection deletes it with all contents.
         /// </summary>
-        private string tempDirectoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Temp";
+        private string tempDirectoryName = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + "\\Temp";
         // the name of the account the module is sending through
         private string selectedAccountName;
         private EmailMessage message;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using Microsoft.WindowsCE;
 using Microsoft.WindowsCE.Forms;
 using Microsoft.WindowsMobile.PocketOutlook;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Xml.XPath;
-using Microsoft.WindowsCE;
 using Microsoft.WindowsCE.Forms;
 using Preference_Handler;
 

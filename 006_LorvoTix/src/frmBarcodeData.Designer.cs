@@ -23,6 +23,12 @@ namespace LorvoTix
             this.mnuDeleteSelectedItems = new System.Windows.Forms.MenuItem();
             this.mnuSelectAll = new System.Windows.Forms.MenuItem();
             this.mnuUnselectAll = new System.Windows.Forms.MenuItem();
+            this.mnuDisplayAll = new System.Windows.Forms.MenuItem();
+            this.mnuFindBarcode = new System.Windows.Forms.MenuItem();
+            this.mnuRemoveGuid = new System.Windows.Forms.MenuItem();
+            this.contextMenu1 = new System.Windows.Forms.ContextMenu();
+            this.contextMnuDelete = new System.Windows.Forms.MenuItem();
+            this.contextMnuSearch = new System.Windows.Forms.MenuItem();
             this.txtBarcode = new System.Windows.Forms.TextBox();
             this.txtDesc = new System.Windows.Forms.TextBox();
             this.txtField1 = new System.Windows.Forms.TextBox();
@@ -60,6 +66,9 @@ namespace LorvoTix
             this.mnuMain.MenuItems.Add(this.mnuDeleteSelectedItems);
             this.mnuMain.MenuItems.Add(this.mnuSelectAll);
             this.mnuMain.MenuItems.Add(this.mnuUnselectAll);
+            this.mnuMain.MenuItems.Add(this.mnuDisplayAll);
+            this.mnuMain.MenuItems.Add(this.mnuFindBarcode);
+            this.mnuMain.MenuItems.Add(this.mnuRemoveGuid);
             this.mnuMain.Text = "Menu";
             // 
             // mnuPurgeStorage
@@ -81,6 +90,36 @@ namespace LorvoTix
             // 
             this.mnuUnselectAll.Text = "Unselect All";
             this.mnuUnselectAll.Click += new System.EventHandler(this.mnuUnselectAll_Click);
+            // 
+            // mnuDisplayAll
+            // 
+            this.mnuDisplayAll.Text = "Display All";
+            this.mnuDisplayAll.Click += new System.EventHandler(this.mnuDisplayAll_Click);
+            // 
+            // mnuFindBarcode
+            // 
+            this.mnuFindBarcode.Text = "Find Barcode";
+            this.mnuFindBarcode.Click += new System.EventHandler(this.mnuFindBarcode_Click);
+            // 
+            // mnuRemoveGuid
+            // 
+            this.mnuRemoveGuid.Text = "Remove GUID";
+            this.mnuRemoveGuid.Click += new System.EventHandler(this.mnuRemoveGuid_Click);
+            // 
+            // contextMenu1
+            // 
+            this.contextMenu1.MenuItems.Add(this.contextMnuDelete);
+            this.contextMenu1.MenuItems.Add(this.contextMnuSearch);
+            // 
+            // contextMnuDelete
+            // 
+            this.contextMnuDelete.Text = "Delete";
+            this.contextMnuDelete.Click += new System.EventHandler(this.contextMnuDelete_Click);
+            // 
+            // contextMnuSearch
+            // 
+            this.contextMnuSearch.Text = "Search";
+            this.contextMnuSearch.Click += new System.EventHandler(this.contextMnuSearch_Click);
             // 
             // txtBarcode
             // 
@@ -249,6 +288,7 @@ namespace LorvoTix
             this.listView1.Columns.Add(this.colDate);
             this.listView1.Columns.Add(this.colTime);
             this.listView1.Columns.Add(this.colBarcode);
+            this.listView1.ContextMenu = this.contextMenu1;
             this.listView1.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Bold);
             this.listView1.FullRowSelect = true;
             this.listView1.Location = new System.Drawing.Point(3, 153);
@@ -326,7 +366,8 @@ namespace LorvoTix
             this.Name = "frmBarcodeData";
             this.Text = "Barcode Data";
             this.Load += new System.EventHandler(this.frmBarcodeData_Load);
-            this.GotFocus += new System.EventHandler(this.frmBarcodeData_GotFocus);
+            this.Shown += new System.EventHandler(this.frmBarcodeData_GotFocus);
+            this.Activated += new System.EventHandler(this.frmBarcodeData_GotFocus);
             this.Closing += new System.ComponentModel.CancelEventHandler(this.frmBarcodeData_Closing);
             this.KeyUp += new System.Windows.Forms.KeyEventHandler(this.frmBarcodeData_KeyUp);
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.frmBarcodeData_KeyDown);
@@ -363,6 +404,12 @@ namespace LorvoTix
         private System.Windows.Forms.MenuItem mnuDeleteSelectedItems;
         private System.Windows.Forms.MenuItem mnuSelectAll;
         private System.Windows.Forms.MenuItem mnuUnselectAll;
+        private System.Windows.Forms.MenuItem mnuDisplayAll;
+        private System.Windows.Forms.MenuItem mnuFindBarcode;
+        private System.Windows.Forms.MenuItem mnuRemoveGuid;
+        private System.Windows.Forms.ContextMenu contextMenu1;
+        private System.Windows.Forms.MenuItem contextMnuDelete;
+        private System.Windows.Forms.MenuItem contextMnuSearch;
         private Microsoft.WindowsCE.Forms.InputPanel inputPanel1;
     }
 }

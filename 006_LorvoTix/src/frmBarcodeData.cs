@@ -28,8 +28,8 @@ namespace LorvoTix
         /// Both files live in the same Data folder beside the executable, so File.Move between them
         /// is a rename within one directory.
         /// </summary>
-        private string csvFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Data\\barcodes.csv";
-        private string tempCsvFileName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Data\\temp.csv";
+        private string csvFileName = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + "\\Data\\barcodes.csv";
+        private string tempCsvFileName = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath) + "\\Data\\temp.csv";
 
         private TextBox[] customTxtFields = new TextBox[5];
         private Label[] customFieldLabels = new Label[5];
@@ -349,10 +349,11 @@ namespace LorvoTix
                             return;        
                     }
                 } //end if
-                else
+                else if (this.gBC != null)
                 {
                     // All visible fields are filled, so the pending record is saved before
-                    // closing. With an empty barcode the form closes without saving.
+                    // closing. With an empty barcode, or a scan already saved at once because no
+                    // custom box is shown, the form closes without saving.
                     this.btnSave_Click(null, null);
                 }
             }
@@ -995,11 +996,11 @@ namespace LorvoTix
         {
             bool searchFlag = false;
 
-            // Compares the given text exactly with each row's first column and stops at the first
-            // match.
+            // Compares the given text exactly with each row's barcode, its last column, and stops at
+            // the first match.
             for (int i = 0; i < listView1.Items.Count; i++)
             {
-                if (listView1.Items[i].Text == barcode)
+                if (listView1.Items[i].SubItems[listView1.Items[i].SubItems.Count - 1].Text == barcode)
                 {
                     System.Windows.Forms.MessageBox.Show("Item found at row " + (listView1.Items.IndexOf(listView1.Items[i]) + 1).ToString(), "Item Found");
                     searchFlag = true;

@@ -13,10 +13,9 @@ namespace Preference_Handler
     public static class DefaultPreferenceWriter
     {
         /// <summary>
-        /// CodeBase is a location string, so the directory derived from it may keep a "file:" style
-        /// prefix.
+        /// CodeBase is a file URI, so the directory is taken from its local path.
         /// </summary>
-        private static string AppPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+        private static string AppPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         private static readonly string configFileName = AppPath + "\\Preferences.config";
 
 

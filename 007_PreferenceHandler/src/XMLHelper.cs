@@ -23,7 +23,7 @@ namespace Preference_Handler
         private XElement currentLocalTransPreferenceElement;
         private XElement currentEmailPreferenceElement;
         private RC2Impl rc2Impl;
-        private static string AppPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+        private static string AppPath = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         private static readonly string configFileName = AppPath + "\\Preferences.config";
 
         public void LoadXmlFile()

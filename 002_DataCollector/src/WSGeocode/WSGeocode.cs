@@ -23,6 +23,10 @@ namespace Data_Collector.WSGeocode
             // Geometry with the serializer. The Url set here is only the default and can be
             // reassigned on an instance before any call.
             this.Url = "http://aws1.geomicro.com/wsgeocode/wsgeocode.asmx";
+            // The WSGeocodeUrl setting in the program's config file, when present, replaces it.
+            string configuredUrl = System.Configuration.ConfigurationManager.AppSettings["WSGeocodeUrl"];
+            if (configuredUrl != null)
+                this.Url = configuredUrl;
         }
 
         /// <remarks/>
@@ -990,5 +994,40 @@ namespace Data_Collector.WSGeocode
                 this.numPointsField = value;
             }
         }
+    }
+
+    /// <summary>
+    /// How closely a returned address matches the asked point or text.
+    /// </summary>
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.geomicro.com/WebServices/v1")]
+    public enum MatchLevel
+    {
+
+        /// <remarks/>
+        None,
+
+        /// <remarks/>
+        Country,
+
+        /// <remarks/>
+        City,
+
+        /// <remarks/>
+        Street,
+
+        /// <remarks/>
+        Address,
+    }
+
+    /// <summary>
+    /// Options of the Geocode calls.
+    /// </summary>
+    [System.FlagsAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.geomicro.com/WebServices/v1")]
+    public enum GeocodingFlags
+    {
+
+        /// <remarks/>
+        None = 0,
     }
 }

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+// The program keeps one set of files beside LorvoTix.exe and its stores as singletons, so the
+// tests share them and run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace LorvoTix.Tests
+{
+    /// <summary>
+    /// The folder of the program under test, started once a run from the default preferences and
+    /// no collected data.
+    /// </summary>
+    public static class ProgramFolder
+    {
+        public static readonly string Location = Path.GetDirectoryName(new Uri(typeof(Data_Collector.cBarcodeData).Assembly.GetName().CodeBase).LocalPath);
+
+        static ProgramFolder()
+        {
+            foreach (string folder in new[] { "Data", "Outbox", "Temp", "Error Log" })
+            {
+                if (Directory.Exists(Combine(folder)))
+                {
+                    Directory.Delete(Combine(folder), true);
+                }
+            }
+            File.Delete(Combine("Contacts.xml"));
+            // Written before anything reads the preferences, so none is missing at start.
+            Preference_Handler.DefaultPreferenceWriter.WiteFile();
+        }
+
+        public static string Combine(params string[] parts)
+        {
+            return Path.Combine(new[] { Location }.Concat(parts).ToArray());
+        }
+    }
+
+    /// <summary>
+    /// Answers the message boxes the program shows while it lives, with the given answers in turn
+    /// and then OK, and keeps their texts.
+    /// </summary>
+    public sealed class MessageBoxes : IDisposable
+    {
+        public readonly List<string> Texts = new List<string>();
+        private readonly Queue<DialogResult> answers;
+        private readonly Timer timer = new Timer();
+
+        public MessageBoxes(params DialogResult[] answers)
+        {
+            this.answers = new Queue<DialogResult>(answers);
+            timer.Interval = 50;
+            timer.Tick += delegate { Answer(); };
+            timer.Start();
+        }
+
+        private void Answer()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (form.GetType().Name == "MessageBoxForm" && form.Visible)
+                {
+                    Texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+                    form.DialogResult = answers.Count > 0 ? answers.Dequeue() : DialogResult.OK;
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+}
