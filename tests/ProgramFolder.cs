@@ -75,4 +75,54 @@ namespace LorvoTix.Tests
             timer.Dispose();
         }
     }
+
+    /// <summary>
+    /// Drives the program's screens as a user does: fields and handlers are reached by name.
+    /// </summary>
+    public static class Ui
+    {
+        public static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Clicks a button or a menu item of the screen.
+        /// </summary>
+        public static void Click(object owner, string name)
+        {
+            object control = Field<object>(owner, name);
+            if (control is MenuItem)
+            {
+                ((MenuItem)control).PerformClick();
+            }
+            else
+            {
+                ((Button)control).PerformClick();
+            }
+            Application.DoEvents();
+        }
+
+        public static void Show(Form form)
+        {
+            form.Show();
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Makes a data preference with these custom fields current, as the preference screens do.
+        /// </summary>
+        public static Preference_Handler.DataPreference UseDataPreference(string name, params string[] customFields)
+        {
+            Preference_Handler.DataPreference preference = new Preference_Handler.DataPreference(name);
+            preference.DataPreferenceTable[Preference_Handler.DataPreference.MAX_BARCODE] = "0";
+            preference.DataPreferenceTable[Preference_Handler.DataPreference.MAX_IMAGE] = "0";
+            preference.DataPreferenceTable[Preference_Handler.DataPreference.MAX_SIGNATURE] = "0";
+            preference.DataPreferenceTable[Preference_Handler.DataPreference.ALLOW_DUPLICATES] = "true";
+            preference.MetaDataList.AddRange(customFields);
+            Preference_Handler.PreferenceHandler.Instance.UpdateDataPreference(preference);
+            Preference_Handler.PreferenceHandler.Instance.SetCurrentDataPreference(name);
+            return preference;
+        }
+    }
 }
