@@ -254,12 +254,17 @@ namespace Microsoft.WindowsMobile.PocketOutlook
                 mail.Body = message.BodyText ?? "";
                 foreach (Attachment attachment in message.Attachments)
                 {
-                    mail.Attachments.Add(new System.Net.Mail.Attachment(attachment.FileName));
+                    // Named as on the device, where a backslash separates the folders.
+                    System.Net.Mail.Attachment file = new System.Net.Mail.Attachment(attachment.FileName);
+                    file.Name = attachment.FileName.Substring(attachment.FileName.LastIndexOfAny(new[] { '/', '\\' }) + 1);
+                    mail.Attachments.Add(file);
                 }
                 SmtpClient client = new SmtpClient();
                 client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
                 client.PickupDirectoryLocation = outbox;
                 client.Send(mail);
+                // Mono's MailMessage leaves the attachment files open when disposed.
+                mail.Attachments.Dispose();
             }
             message.LastModified = DateTime.Now;
         }

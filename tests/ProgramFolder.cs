@@ -103,6 +103,26 @@ namespace LorvoTix.Tests
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// Acts on the first form of type T that the program shows (a dialog, say) once it is up.
+        /// </summary>
+        public static IDisposable OnDialog<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    act(dialog);
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
         public static void Show(Form form)
         {
             form.Show();

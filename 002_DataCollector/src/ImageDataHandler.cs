@@ -554,7 +554,7 @@ namespace Data_Collector
         }
 
         /// <summary>
-        /// Only the index file is changed; the in-memory record keeps its old sent flag.
+        /// Flags the record in the index file and in memory, which RetrieveAllData reads.
         /// </summary>
         public void UpdateDataAfterSent(IData data)
         {
@@ -572,6 +572,7 @@ namespace Data_Collector
                 XElement imageElem = imageDatas.Single<XElement>();
 
                 imageElem.SetElementValue("imageIsSent", "true");                
+                readImageDatas[id].IsSent = true;
             }
             catch (Exception e)
             {

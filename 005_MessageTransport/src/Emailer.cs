@@ -388,8 +388,7 @@ namespace Message_Transport
                 contact.Email1Address = oibContact.Email;
                 
                 contactCollection.Add(contact);
-                // Property name spelled differently from the "FirstName" sort used elsewhere.
-                contactCollection.Sort("Firstname", false);
+                contactCollection.Sort("FirstName", false);
                 contact.Update();
 
                 // add the contact to the list

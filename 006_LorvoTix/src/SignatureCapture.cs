@@ -21,7 +21,7 @@ namespace LorvoTix
 
     /// <summary>
     /// Signature pad with a box for the printed name. Save stores the drawn signature through the
-    /// SignatureHandler control and raises SignatureDone with the saved record.
+    /// SignatureHandler control and raises SignatureDone with the saved record; Done closes.
     /// </summary>
     public class SignatureCapture : Form
     {
@@ -33,6 +33,7 @@ namespace LorvoTix
         private System.Windows.Forms.TextBox txtPrintName;
         private System.Windows.Forms.Button btnSave;
         private System.Windows.Forms.Button btnClear;
+        private System.Windows.Forms.Button btnDone;
 
         public SignatureCapture()
         {
@@ -55,6 +56,7 @@ namespace LorvoTix
             this.txtPrintName = new System.Windows.Forms.TextBox();
             this.btnSave = new System.Windows.Forms.Button();
             this.btnClear = new System.Windows.Forms.Button();
+            this.btnDone = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // signatureHandler1
@@ -91,18 +93,28 @@ namespace LorvoTix
             // 
             // btnClear
             // 
-            this.btnClear.Location = new System.Drawing.Point(173, 241);
+            this.btnClear.Location = new System.Drawing.Point(90, 241);
             this.btnClear.Name = "btnClear";
             this.btnClear.Size = new System.Drawing.Size(57, 24);
             this.btnClear.TabIndex = 2;
             this.btnClear.Text = "Clear";
             this.btnClear.Click += new System.EventHandler(this.btnClear_Click);
             // 
+            // btnDone
+            // 
+            this.btnDone.Location = new System.Drawing.Point(173, 241);
+            this.btnDone.Name = "btnDone";
+            this.btnDone.Size = new System.Drawing.Size(57, 24);
+            this.btnDone.TabIndex = 3;
+            this.btnDone.Text = "Done";
+            this.btnDone.Click += new System.EventHandler(this.btnDone_Click);
+            // 
             // SignatureCapture
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.ClientSize = new System.Drawing.Size(240, 268);
+            this.Controls.Add(this.btnDone);
             this.Controls.Add(this.btnClear);
             this.Controls.Add(this.btnSave);
             this.Controls.Add(this.txtPrintName);
@@ -142,6 +154,11 @@ namespace LorvoTix
         private void btnClear_Click(object sender, EventArgs e)
         {
             signatureHandler1.Clear(true);
+        }
+
+        private void btnDone_Click(object sender, EventArgs e)
+        {
+            this.Close();
         }
     }
 }
