@@ -10,6 +10,7 @@ namespace LorvoTix.Tests
     /// <summary>
     /// The barcode screen with scans from the scanner stand-in, and the store it rests on.
     /// </summary>
+    [Collection("Program")]
     public class BarcodeTests : IDisposable
     {
         private readonly cBarcodeDataHandler handler;

@@ -14,6 +14,7 @@ namespace LorvoTix.Tests
     /// Recipients, the address book over the Outlook stand-in's contacts, and sending what was
     /// collected from the main window.
     /// </summary>
+    [Collection("Program")]
     public class EmailTests : IDisposable
     {
         private readonly string contactsFile = ProgramFolder.Combine("Contacts.xml");

@@ -13,31 +13,42 @@ using Xunit;
 namespace LorvoTix.Tests
 {
     /// <summary>
-    /// The folder of the program under test, started once a run from the default preferences and
-    /// no collected data.
+    /// The folder of the program under test.
     /// </summary>
     public static class ProgramFolder
     {
         public static readonly string Location = Path.GetDirectoryName(new Uri(typeof(Data_Collector.cBarcodeData).Assembly.GetName().CodeBase).LocalPath);
 
-        static ProgramFolder()
-        {
-            foreach (string folder in new[] { "Data", "Outbox", "Temp", "Error Log" })
-            {
-                if (Directory.Exists(Combine(folder)))
-                {
-                    Directory.Delete(Combine(folder), true);
-                }
-            }
-            File.Delete(Combine("Contacts.xml"));
-            // Written before anything reads the preferences, so none is missing at start.
-            Preference_Handler.DefaultPreferenceWriter.WiteFile();
-        }
-
         public static string Combine(params string[] parts)
         {
             return Path.Combine(new[] { Location }.Concat(parts).ToArray());
         }
+    }
+
+    /// <summary>
+    /// Starts the program's folder once a run, before any test, with the default preferences and
+    /// no collected data.
+    /// </summary>
+    public class FreshProgramFolder
+    {
+        public FreshProgramFolder()
+        {
+            foreach (string folder in new[] { "Data", "Outbox", "Temp", "Error Log" })
+            {
+                if (Directory.Exists(ProgramFolder.Combine(folder)))
+                {
+                    Directory.Delete(ProgramFolder.Combine(folder), true);
+                }
+            }
+            File.Delete(ProgramFolder.Combine("Contacts.xml"));
+            // Written before anything reads the preferences, so none is missing at start.
+            Preference_Handler.DefaultPreferenceWriter.WiteFile();
+        }
+    }
+
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<FreshProgramFolder>
+    {
     }
 
     /// <summary>

@@ -885,7 +885,7 @@ namespace Data_Collector
             // constructor, DateTime.Parse or the bool cast throw.
             return new SignatureData(new Guid((string)signatureData.Attribute("ID")),
                 (string)signatureData.Element("TextFilePath"), (string)signatureData.Element("ImageFilePath"),
-                DateTime.Parse((string)signatureData.Element("Time")), (string)signatureData.Element("SignatureTitle"),
+                DateTime.Parse((string)signatureData.Element("Time")), (string)signatureData.Element("PrintName"),
                 (bool)signatureData.Element("SignIsSent"));
 
         }
