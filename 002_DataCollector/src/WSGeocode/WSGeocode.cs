@@ -16,6 +16,18 @@ namespace Data_Collector.WSGeocode
     public class WSGeocode : System.Web.Services.Protocols.SoapHttpClientProtocol
     {
 
+        /// <summary>
+        /// The WSGeocodeUrl setting in the program's config file. It is read once, before any proxy
+        /// is built: under Mono, building one can leave appSettings unreadable afterwards in an
+        /// application domain of a host (the test runner's).
+        /// </summary>
+        private static readonly string configuredUrl;
+
+        static WSGeocode()
+        {
+            configuredUrl = System.Configuration.ConfigurationManager.AppSettings["WSGeocodeUrl"];
+        }
+
         /// <remarks/>
         public WSGeocode()
         {
@@ -23,8 +35,7 @@ namespace Data_Collector.WSGeocode
             // Geometry with the serializer. The Url set here is only the default and can be
             // reassigned on an instance before any call.
             this.Url = "http://aws1.geomicro.com/wsgeocode/wsgeocode.asmx";
-            // The WSGeocodeUrl setting in the program's config file, when present, replaces it.
-            string configuredUrl = System.Configuration.ConfigurationManager.AppSettings["WSGeocodeUrl"];
+            // The WSGeocodeUrl setting, when present, replaces it.
             if (configuredUrl != null)
                 this.Url = configuredUrl;
         }
