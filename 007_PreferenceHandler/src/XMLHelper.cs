@@ -53,6 +53,10 @@ namespace Preference_Handler
 
 
             }
+            // DefaultPreferenceWriter leaves the file read-only, while every load and change below
+            // saves it again.
+            FileInfo configFile = new FileInfo(configFileName);
+            configFile.Attributes &= ~FileAttributes.ReadOnly;
             // Get the root node
             root = xmlDoc.Root;
             //get the defaults node 
