@@ -304,28 +304,29 @@ namespace LorvoTix.Tests
         /// <summary>
         /// Makes current a preference that maps through the given file.
         /// </summary>
-        private static void MapDescriptions(string kind, string fileName, string content)
+        private static Preference_Handler.DataPreference MapDescriptions(string kind, string fileName, string content)
         {
             string path = ProgramFolder.Combine(fileName);
-            File.WriteAllText(path, content);
+            if (content != null)
+            {
+                File.WriteAllText(path, content);
+            }
             Preference_Handler.DataPreference preference = Ui.UseDataPreference("Map" + kind + fileName);
             preference.DataPreferenceTable[Preference_Handler.DataPreference.MAP_DB_TYPE] = kind;
             preference.DataPreferenceTable[Preference_Handler.DataPreference.MAP_PATH] = path;
             Preference_Handler.PreferenceHandler.Instance.UpdateDataPreference(preference);
+            return preference;
         }
 
         private static void MapDescriptionsFromSqlite(string fileName, string sql)
         {
-            string path = ProgramFolder.Combine(fileName);
-            File.Delete(path);
-            using (Mono.Data.Sqlite.SqliteConnection connection = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + path))
+            File.Delete(ProgramFolder.Combine(fileName));
+            using (Mono.Data.Sqlite.SqliteConnection connection = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + ProgramFolder.Combine(fileName)))
             {
                 connection.Open();
                 new Mono.Data.Sqlite.SqliteCommand(sql, connection).ExecuteNonQuery();
             }
-            Preference_Handler.DataPreference preference = Ui.UseDataPreference("MapSQLCE" + fileName);
-            preference.DataPreferenceTable[Preference_Handler.DataPreference.MAP_DB_TYPE] = "SQLCE";
-            preference.DataPreferenceTable[Preference_Handler.DataPreference.MAP_PATH] = path;
+            Preference_Handler.DataPreference preference = MapDescriptions("SQLCE", fileName, null);
             preference.DataPreferenceTable[Preference_Handler.DataPreference.MAP_TABLE_NAME] = "Items";
             preference.DataPreferenceTable[Preference_Handler.DataPreference.MAP_BARCODE_COLUMN] = "code";
             preference.DataPreferenceTable[Preference_Handler.DataPreference.MAP_DESCRIPTION_COLUMN] = "label";
