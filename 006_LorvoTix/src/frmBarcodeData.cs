@@ -483,8 +483,8 @@ namespace LorvoTix
         }
 
         /// <summary>
-        /// Runs each time the form regains focus, so preference changes made elsewhere take effect
-        /// here. Save is shown only when custom fields exist.
+        /// Runs when the form is first shown and each time it regains focus, so preference changes
+        /// made elsewhere take effect here. Save is shown only when custom fields exist.
         /// </summary>
         private void frmBarcodeData_GotFocus(object sender, EventArgs e)
         {
