@@ -67,6 +67,25 @@ namespace LorvoTix.Tests
             return saved;
         }
 
+        /// <summary>
+        /// The dark pixels of a saved picture inside the given area.
+        /// </summary>
+        private static int Dark(string imageFile, Rectangle area)
+        {
+            using (Bitmap image = new Bitmap(imageFile))
+            {
+                int dark = 0;
+                for (int x = area.Left; x < Math.Min(area.Right, image.Width); x++)
+                {
+                    for (int y = area.Top; y < Math.Min(area.Bottom, image.Height); y++)
+                    {
+                        dark += image.GetPixel(x, y).GetBrightness() < 0.5 ? 1 : 0;
+                    }
+                }
+                return dark;
+            }
+        }
+
         [Fact]
         public void SavedSignatureKeepsItsSegmentsStrokesAndName()
         {
@@ -77,18 +96,19 @@ namespace LorvoTix.Tests
             using (Bitmap image = new Bitmap(data.getImageFilePath()))
             {
                 Assert.Equal(pad.Size, image.Size);
-                int dark = 0;
-                for (int x = 0; x < image.Width; x++)
-                {
-                    for (int y = 0; y < image.Height; y++)
-                    {
-                        dark += image.GetPixel(x, y).GetBrightness() < 0.5 ? 1 : 0;
-                    }
-                }
-                // Three strokes of some 100 pixels each, on a blank background.
-                Assert.InRange(dark, 200, 2000);
             }
+            // Three strokes of some 100 pixels each, on a blank background.
+            Assert.InRange(Dark(data.getImageFilePath(), new Rectangle(Point.Empty, pad.Size)), 200, 2000);
             Assert.Equal("Ada Lovelace", ((SignatureData)pad.RetrieveData(data.GetGuid())).getPrintName());
+
+            // The next signature, saved without Clear, shows only its own stroke.
+            Thread.Sleep(1100);
+            Draw(new Point(180, 120), new Point(220, 140));
+            Ui.Field<TextBox>(form, "txtPrintName").Text = "Alan Turing";
+            Ui.Click(form, "btnSave");
+            Assert.Single(File.ReadAllLines(saved.getTextFilePath()));
+            Assert.Equal(0, Dark(saved.getImageFilePath(), new Rectangle(0, 0, 150, 150)));
+            Assert.InRange(Dark(saved.getImageFilePath(), new Rectangle(170, 110, 60, 40)), 20, 500);
         }
 
         [Fact]

@@ -227,8 +227,7 @@ namespace Data_Collector
                 // record to delete.
                 removeImageAndText();
                 InsertData(newData);
-                // Clears the points but not the drawn bitmap, and initialPoints is left unchanged.
-                Points.Clear(); // Clear the captured points after saving
+                Clear(true); // Wipe the pad and the captured points after saving
 
                 return newData;
             }
