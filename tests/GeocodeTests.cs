@@ -65,11 +65,9 @@ namespace LorvoTix.Tests
             service.WaitForExit();
             int logged = ErrorLog().Length;
 
-            // An instance that had an address keeps it and logs nothing.
-            Assert.Equal(address, answered.ReverseGeocodeGeomicro(35.7, 139.7));
-            Assert.Equal(logged, ErrorLog().Length);
-
-            Assert.Null(new ReverseGeocoder().ReverseGeocodeGeomicro(35.7, 139.7));
+            Assert.Equal("Sydney, Australia", address);
+            // An instance that had an address keeps none of it.
+            Assert.Null(answered.ReverseGeocodeGeomicro(35.7, 139.7));
             // The retry's log line, unlike the one for other failures, reads "ReverseGeocoder: ".
             Assert.Contains("\nReverseGeocoder: ", ErrorLog().Substring(logged));
         }

@@ -49,6 +49,7 @@ namespace Data_Collector
             Exception e;
             latitude = lat;
             longitude = lon;
+            address = null; // Each call starts with no address
             try // Gets the response from the server, retrying once on a web error
             {               
                 GetAddressAsync();               
@@ -57,7 +58,7 @@ namespace Data_Collector
             {
                 we = e1;
                 // A web error gets one retry on a fresh proxy with credentials set again; a second
-                // failure is logged and the last address is returned.
+                // failure is logged and null is returned.
                 wsg = new WSGeocode.WSGeocode();
 
                 InitAuthentication();
@@ -70,8 +71,6 @@ namespace Data_Collector
                 catch (Exception e2)
                 {
                     e = e2;
-                    // The address field is not cleared per call, so after a failed retry a
-                    // previous call's address can still be returned.
                     if (address == null)
                     {
                         Error_Reporting.ErrorLog.CreateLog("ReverseGeocoder: " + e.Message);
