@@ -52,6 +52,24 @@ namespace LorvoTix.Tests
             return lists;
         }
 
+        /// <summary>
+        /// Keys typed into a recipient box: the pop-up's completion first, then the box itself,
+        /// which puts a key the completion left unhandled in place of the selection.
+        /// </summary>
+        private static void Type(Address_PopUp popUp, TextBox box, string keys)
+        {
+            foreach (char key in keys)
+            {
+                KeyPressEventArgs args = new KeyPressEventArgs(key);
+                typeof(Address_PopUp).GetMethod("textBox_TO_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(popUp, new object[] { box, args });
+                if (!args.Handled)
+                {
+                    box.SelectedText = key.ToString();
+                }
+            }
+        }
+
         [Fact]
         public void PopUpHandsOnTheTypedRecipientsAndRefusesBadOnes()
         {
@@ -69,13 +87,19 @@ namespace LorvoTix.Tests
 
                 Ui.Click(popUp, "button_Clear");
                 Assert.Equal("", to.Text + cc.Text);
-                typeof(Address_PopUp).GetMethod("textBox_TO_KeyPress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(popUp, new object[] { to, new KeyPressEventArgs('c') });
+                // Each key keeps the suggestion, the typed part before the selected tail.
+                Type(popUp, to, "ca");
                 Assert.Equal("carl@example.com", to.Text);
+                Assert.Equal(2, to.SelectionStart);
+                to.Text = "ann@example.com;";
+                to.SelectionStart = to.Text.Length;
+                Type(popUp, to, "ca");
+                Assert.Equal("ann@example.com;carl@example.com", to.Text);
+                Assert.Equal(18, to.SelectionStart);
                 cc.Text = "ann@example.com, ";
 
                 List<string>[] lists = PressOk(popUp);
-                Assert.Equal(new[] { "carl@example.com" }, lists[0]);
+                Assert.Equal(new[] { "ann@example.com", "carl@example.com" }, lists[0]);
                 Assert.Equal(new[] { "ann@example.com" }, lists[1]);
                 Assert.False(popUp.Visible);
             }
@@ -128,6 +152,8 @@ namespace LorvoTix.Tests
         [Fact]
         public void AddressBookRemovesAndAddsContactsThatStaySo()
         {
+            // Opened once before in this run.
+            new AddressBook().Dispose();
             using (AddressBook book = new AddressBook())
             using (new MessageBoxes())
             {
@@ -136,6 +162,8 @@ namespace LorvoTix.Tests
                 list.Items[0].Checked = true;
                 Ui.Click(book, "removeMenu");
                 Assert.Equal(new[] { "Carl" }, list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
+                // Completion no longer offers the removed address.
+                Assert.DoesNotContain("ann@example.com", Emailer.EmailerInstance.GetAutoCompletionAddress());
 
                 using (Ui.OnDialog<AddContact>(dialog =>
                 {

@@ -336,6 +336,7 @@ namespace Message_Transport
                 // sort the list according to name letter
                 contactCollection.Sort("FirstName", false);
                 this.oibContactList = new List<OIBContact>(); 
+                this.contactEmailList = new List<string>(); 
 
                 // update the oib contact list
                 foreach (Contact contact in contactCollection)
@@ -427,7 +428,6 @@ namespace Message_Transport
                 contact.Delete(); 
 
                 oibContactList.Remove(oibContact);
-                // Removes only the first matching address, so one duplicate remains.
                 contactEmailList.Remove(oibContact.Email); 
             }
             catch (Exception exp)

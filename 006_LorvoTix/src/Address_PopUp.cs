@@ -348,11 +348,14 @@ namespace LorvoTix
                 return;
             }
             TextBox box = (TextBox)sender;
+            // The fragment is the text before the selection; a selected completed tail is what
+            // the key replaces.
+            string typedText = box.Text.Substring(0, box.SelectionStart);
             string recepientMatched = null;
             int selectionIndex = box.SelectionStart;
             string enteredString = null;
-            int lastIndexOfSemikoln = box.Text.LastIndexOf(';');
-            int lastIndexOfComma = box.Text.LastIndexOf(',');
+            int lastIndexOfSemikoln = typedText.LastIndexOf(';');
+            int lastIndexOfComma = typedText.LastIndexOf(',');
             int startIndex = 0;
             if (lastIndexOfSemikoln > lastIndexOfComma)
             {
@@ -362,19 +365,19 @@ namespace LorvoTix
             {
                 startIndex = lastIndexOfComma + 1;
             }
-            if (startIndex == box.Text.Length)
+            if (startIndex == typedText.Length)
             {
                 enteredString = "";
             }
             else
             {
-                enteredString = box.Text.Substring(startIndex);
+                enteredString = typedText.Substring(startIndex);
             }
 
             enteredString += e.KeyChar;
 
-            // Assumes the caret is at the end. The caret moves past the typed character, so the
-            // completed tail selected below is overwritten by the next key.
+            // The caret moves past the typed character, so the completed tail selected below is
+            // overwritten by the next key.
             selectionIndex++;
             for (int i = 0; i < emailList.Count; i++)
             {
@@ -392,11 +395,7 @@ namespace LorvoTix
             {
                 if (startIndex != 0)
                 {
-                    if (startIndex != box.Text.Length)
-                    {
-                        box.Text = box.Text.Remove(startIndex, enteredString.Length - 1);
-                    }
-                    box.Text += recepientMatched;
+                    box.Text = typedText.Remove(startIndex, enteredString.Length - 1) + recepientMatched;
                 }
                 else
                 {
