@@ -183,13 +183,19 @@ namespace LorvoTix.Tests
             Assert.Equal(new[] { "666", "777" }, StoredBarcodes());
         }
 
+        private string[] ListedBarcodes()
+        {
+            return List.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
+        }
+
         [Fact]
-        public void DeleteItemsRemovesTheCheckedRowsFromListAndFile()
+        public void DeleteItemsAndTheRowMenuDeleteRemoveOnlyTheirRowsFromListAndFile()
         {
             Ui.UseDataPreference("Fast");
             OpenScreen();
             Scan("101");
-            File.AppendAllText(csvFile, "102,01/01/2026,10:00:00,102\n");
+            // Two scans saved in the same second.
+            File.AppendAllText(csvFile, "102,01/01/2026,10:00:00,102\n103,01/01/2026,10:00:00,103\n");
             form.Close();
             OpenScreen();
 
@@ -201,10 +207,21 @@ namespace LorvoTix.Tests
             {
                 Ui.Click(form, "mnuDeleteSelectedItems");
             }
+            Assert.Equal(new[] { "101", "103" }, ListedBarcodes());
+            form.Close();
+            OpenScreen();
+            Assert.Equal(new[] { "101", "103" }, ListedBarcodes());
 
-            Assert.Single(List.Items);
+            List.FocusedItem = List.Items[1];
+            using (MessageBoxes boxes = new MessageBoxes(DialogResult.Yes))
+            {
+                Ui.Click(form, "contextMnuDelete");
+                Assert.Equal(new[] { "Are you sure you want to delete row 2?" }, boxes.Texts);
+            }
+            form.Close();
+            OpenScreen();
+            Assert.Equal(new[] { "101" }, ListedBarcodes());
             Assert.Equal(2, File.ReadAllLines(csvFile).Length);
-            Assert.EndsWith(",101", File.ReadAllLines(csvFile)[1]);
         }
 
         [Fact]

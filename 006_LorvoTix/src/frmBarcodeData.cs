@@ -963,8 +963,7 @@ namespace LorvoTix
 
         private void contextMnuDelete_Click(object sender, EventArgs e)
         {
-            // Uses the focused row, not the checked rows. Only the list row is removed here; the
-            // CSV file and handler store are left as they are.
+            // Uses the focused row, not the checked rows. The handler store is left as it is.
             int selected = listView1.Items.IndexOf(listView1.FocusedItem);
 
             if (selected == -1)
@@ -976,6 +975,7 @@ namespace LorvoTix
             action = MessageBox.Show("Are you sure you want to delete row " + (selected + 1).ToString() + "?", "Delete Row", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
             if (action == DialogResult.Yes)
             {
+                RemoveCSVItem(selected);
                 listView1.Items.RemoveAt(selected);
                 UpdateBarcodeCount();
                 BarcodeEventsArgs ne = new BarcodeEventsArgs();
@@ -1087,29 +1087,9 @@ namespace LorvoTix
                 //iterate through list backwards since remove method happens while iterating
                 if (listView1.Items[i].Checked)
                 {
-                    string date = string.Empty, time = string.Empty;
-
-                    if (getScanMode() == SCAN_MODE_FAST)
-                    {   //get indices
-                        // In fast mode SubItems[0] is the description (the item text), so date and
-                        // time sit at indices 1 and 2.
-                        date = listView1.Items[i].SubItems[1].Text;
-                        time = listView1.Items[i].SubItems[2].Text;                            
-                    }
-                    else
-                    {
-                        // Normal-mode rows hold the custom values between description and date, so
-                        // date and time are read from the end. With two fields, SubItems are desc,
-                        // f1, f2, date, time, barcode: a count of 6 gives date at 6-3=3 and time
-                        // at 6-2=4.
-                        int subCount = listView1.Items[i].SubItems.Count;
-                        date = listView1.Items[i].SubItems[subCount - 3].Text;
-                        time = listView1.Items[i].SubItems[subCount - 2].Text;          
-                    }
-                    
                     // The file row is dropped before the list row, while the date and time are
                     // still readable from the item.
-                    RemoveCSVItem(date, time);
+                    RemoveCSVItem(i);
                     listView1.Items.RemoveAt(i);
                 } //end if ckecked
             } //end for
@@ -1123,7 +1103,33 @@ namespace LorvoTix
             }
         } //end method
 
-        private void RemoveCSVItem(string date, string time)
+        private void RemoveCSVItem(int i)
+        {
+            string date = string.Empty, time = string.Empty;
+
+            if (getScanMode() == SCAN_MODE_FAST)
+            {   //get indices
+                // In fast mode SubItems[0] is the description (the item text), so date and
+                // time sit at indices 1 and 2.
+                date = listView1.Items[i].SubItems[1].Text;
+                time = listView1.Items[i].SubItems[2].Text;                            
+            }
+            else
+            {
+                // Normal-mode rows hold the custom values between description and date, so
+                // date and time are read from the end. With two fields, SubItems are desc,
+                // f1, f2, date, time, barcode: a count of 6 gives date at 6-3=3 and time
+                // at 6-2=4.
+                int subCount = listView1.Items[i].SubItems.Count;
+                date = listView1.Items[i].SubItems[subCount - 3].Text;
+                time = listView1.Items[i].SubItems[subCount - 2].Text;          
+            }
+
+            // The barcode is the row's last column in both modes.
+            RemoveCSVItem(date, time, listView1.Items[i].SubItems[listView1.Items[i].SubItems.Count - 1].Text);
+        }
+
+        private void RemoveCSVItem(string date, string time, string barcode)
         {
             if (!File.Exists(csvFileName))
             {
@@ -1146,10 +1152,9 @@ namespace LorvoTix
                         while ((s = sr.ReadLine()) != null)
                         {
 
-                            // Any line containing both the date and the time strings is dropped,
-                            // so every record stamped with the same date and time goes at once.
-                            // The header survives only because it contains neither.
-                            if (!s.Contains(date) || !s.Contains(time))
+                            // A line containing the date, the time and the barcode strings is
+                            // dropped. The header survives only because it contains none.
+                            if (!s.Contains(date) || !s.Contains(time) || !s.Contains(barcode))
                             {
                                 sw.WriteLine(s);
                             }
