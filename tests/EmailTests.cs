@@ -91,6 +91,11 @@ namespace LorvoTix.Tests
                 Type(popUp, to, "ca");
                 Assert.Equal("carl@example.com", to.Text);
                 Assert.Equal(2, to.SelectionStart);
+                // A key typed before an address is only typed in.
+                to.Text = "ann@example.com;";
+                to.Select(0, 0);
+                Type(popUp, to, "c");
+                Assert.Equal("cann@example.com;", to.Text);
                 to.Text = "ann@example.com;";
                 to.SelectionStart = to.Text.Length;
                 Type(popUp, to, "ca");

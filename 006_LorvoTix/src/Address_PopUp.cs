@@ -348,6 +348,12 @@ namespace LorvoTix
                 return;
             }
             TextBox box = (TextBox)sender;
+            // Completion applies only when nothing follows the selection; otherwise the key is
+            // left to the box.
+            if (box.SelectionStart + box.SelectionLength < box.Text.Length)
+            {
+                return;
+            }
             // The fragment is the text before the selection; a selected completed tail is what
             // the key replaces.
             string typedText = box.Text.Substring(0, box.SelectionStart);
