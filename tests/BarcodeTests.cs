@@ -194,8 +194,8 @@ namespace LorvoTix.Tests
             Ui.UseDataPreference("Fast");
             OpenScreen();
             Scan("101");
-            // Two scans saved in the same second.
-            File.AppendAllText(csvFile, "102,01/01/2026,10:00:00,102\n103,01/01/2026,10:00:00,103\n");
+            // Scans saved in the same second: two identical ones and a longer barcode.
+            File.AppendAllText(csvFile, "102,01/01/2026,10:00:00,102\n102,01/01/2026,10:00:00,102\n1020,01/01/2026,10:00:00,1020\n");
             form.Close();
             OpenScreen();
 
@@ -207,10 +207,10 @@ namespace LorvoTix.Tests
             {
                 Ui.Click(form, "mnuDeleteSelectedItems");
             }
-            Assert.Equal(new[] { "101", "103" }, ListedBarcodes());
+            Assert.Equal(new[] { "101", "102", "1020" }, ListedBarcodes());
             form.Close();
             OpenScreen();
-            Assert.Equal(new[] { "101", "103" }, ListedBarcodes());
+            Assert.Equal(new[] { "101", "102", "1020" }, ListedBarcodes());
 
             List.FocusedItem = List.Items[1];
             using (MessageBoxes boxes = new MessageBoxes(DialogResult.Yes))
@@ -220,8 +220,8 @@ namespace LorvoTix.Tests
             }
             form.Close();
             OpenScreen();
-            Assert.Equal(new[] { "101" }, ListedBarcodes());
-            Assert.Equal(2, File.ReadAllLines(csvFile).Length);
+            Assert.Equal(new[] { "101", "1020" }, ListedBarcodes());
+            Assert.Equal(3, File.ReadAllLines(csvFile).Length);
         }
 
         [Fact]

@@ -1148,15 +1148,22 @@ namespace LorvoTix
                     using (StreamReader sr = File.OpenText(tempCsvFileName))
                     {
                         string s = "";
+                        bool removed = false;
      
                         while ((s = sr.ReadLine()) != null)
                         {
 
-                            // A line containing the date, the time and the barcode strings is
-                            // dropped. The header survives only because it contains none.
-                            if (!s.Contains(date) || !s.Contains(time) || !s.Contains(barcode))
+                            // Only the first line whose date, time and barcode fields are the
+                            // row's is dropped, so an identical row's line stays. The header's
+                            // fields are its labels.
+                            string[] fields = s.Split(',');
+                            if (removed || fields.Length < 4 || fields[1].Trim() != date || fields[2].Trim() != time || fields[3].Trim() != barcode)
                             {
                                 sw.WriteLine(s);
+                            }
+                            else
+                            {
+                                removed = true;
                             }
                         }
                     } //end StreamReader
