@@ -380,9 +380,14 @@ namespace LorvoTix.Tests
         [Fact]
         public void DescriptionComesFromAnSqlceMappingFile()
         {
-            MapDescriptionsFromSqlite("map.sdf", "CREATE TABLE Items (code TEXT, label TEXT); INSERT INTO Items VALUES ('191', 'Scanner cable');");
+            MapDescriptionsFromSqlite("map.sdf", "CREATE TABLE Items (code TEXT, label TEXT); INSERT INTO Items VALUES ('191', 'Scanner cable'); INSERT INTO Items VALUES ('192', NULL);");
 
             Assert.Equal("Scanner cable", ScannedDescription("191"));
+            // A NULL description is no description.
+            using (new MessageBoxes())
+            {
+                Assert.Equal("192", ScannedDescription("192"));
+            }
         }
 
         [Fact]

@@ -331,10 +331,10 @@ namespace Data_Mapper
 
                 myReader = myQuery.ExecuteReader();
 
-                // If several rows match, the last one read wins.
+                // If several rows match, the last one read wins; a NULL description gives none.
                 while (myReader.Read())
                 {
-                    desc = (String)myReader[descriptionCol];
+                    desc = myReader[descriptionCol] as String;
                 }
             }
             catch (SqlCeException ex)
