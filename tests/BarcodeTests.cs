@@ -129,6 +129,18 @@ namespace LorvoTix.Tests
             cBarcodeData stored = handler.RetrieveData("444");
             Assert.Equal("A1", stored.getCustom_fields(1).value);
             Assert.Equal("444,2,A1", File.ReadAllLines(csvFile)[1].Split(new[] { ',' }, 4)[3]);
+
+            // A search-mode scan leaves no scan pending, so Save saves nothing again.
+            using (MessageBoxes boxes = new MessageBoxes())
+            {
+                Ui.Click(form, "btnSearch");
+                Scan("444");
+                Ui.Field<TextBox>(form, "txtField1").Text = "3";
+                Ui.Field<TextBox>(form, "txtField2").Text = "B2";
+                Ui.Click(form, "btnSave");
+                Assert.Equal("Please scan a barcode.", boxes.Texts.Last());
+            }
+            Assert.Equal(new[] { "444" }, StoredBarcodes());
         }
 
         [Fact]
@@ -162,6 +174,10 @@ namespace LorvoTix.Tests
 
             Assert.True(Ui.Field<TextBox>(form, "txtField1").Visible);
             Assert.Equal("Lot", Ui.Field<Label>(form, "lblField1").Text);
+
+            Ui.UseDataPreference("Fast");
+            typeof(Form).GetMethod("OnActivated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[] { EventArgs.Empty });
+            Assert.False(Ui.Field<TextBox>(form, "txtField1").Visible);
         }
 
         [Fact]
@@ -372,9 +388,12 @@ namespace LorvoTix.Tests
         [Fact]
         public void DescriptionComesFromAnXmlMappingFile()
         {
-            MapDescriptions("XML", "map.xml", "<mapping><data barcode=\"181\">Green folder</data></mapping>");
+            MapDescriptions("XML", "map.xml", "<mapping><data barcode=\"181\">Green folder</data><data barcode=\"182\">Folder, red</data></mapping>");
 
             Assert.Equal("Green folder", ScannedDescription("181"));
+            // A description holding a comma stays one column of the file and the list.
+            Assert.Equal("Folder, red", ScannedDescription("182"));
+            Assert.Equal(new[] { "Folder, red", handler.RetrieveData("182").time, "182" }, new[] { List.Items[1].Text, List.Items[1].SubItems[2].Text, List.Items[1].SubItems[3].Text });
         }
 
         [Fact]

@@ -101,11 +101,11 @@ namespace LorvoTix.Tests
                 Type(popUp, to, "ca");
                 Assert.Equal("ann@example.com;carl@example.com", to.Text);
                 Assert.Equal(18, to.SelectionStart);
-                cc.Text = "ann@example.com, ";
+                cc.Text = "ann@example.com; carl@example.com, ";
 
                 List<string>[] lists = PressOk(popUp);
                 Assert.Equal(new[] { "ann@example.com", "carl@example.com" }, lists[0]);
-                Assert.Equal(new[] { "ann@example.com" }, lists[1]);
+                Assert.Equal(new[] { "ann@example.com", "carl@example.com" }, lists[1]);
                 Assert.False(popUp.Visible);
             }
         }

@@ -337,6 +337,7 @@ namespace LorvoTix
                         // view only after the loop, so a failure part way closes the form with
                         // earlier deletions already made.
                         mailer.RemoveContact(ref oibContact); //deletes the stored contact
+                        this.emailList.Remove(oibContact.Email);
 
                         itemToDelete.Add(item);//marks the list view item for removal
 

@@ -201,13 +201,13 @@ namespace LorvoTix
                 }
                 if (textBox_TO.Text != string.Empty)
                 {
-                    // Only one trailing separator or space is cut. Any empty entries left by the
-                    // split are removed below.
+                    // Only one trailing separator or space is cut. Each entry is trimmed, so a space
+                    // after a separator is no part of an address, and empty entries are removed below.
                     if (textBox_TO.Text.EndsWith(";") || textBox_TO.Text.EndsWith(",") || textBox_TO.Text.EndsWith(" "))
                     {
                         textBox_TO.Text = textBox_TO.Text.Substring(0, textBox_TO.Text.Length - 1);
                     }
-                    emailToSPlitter = textBox_TO.Text.Split(';', ',').ToList<string>();
+                    emailToSPlitter = textBox_TO.Text.Split(';', ',').Select(to => to.Trim()).ToList<string>();
                 }
                 if (textBox_CC.Text != string.Empty)
                 {
@@ -215,7 +215,7 @@ namespace LorvoTix
                     {
                         textBox_CC.Text = textBox_CC.Text.Substring(0, textBox_CC.Text.Length - 1);
                     }
-                    emailCcSPlitter = textBox_CC.Text.Split(';', ',').ToList<string>();
+                    emailCcSPlitter = textBox_CC.Text.Split(';', ',').Select(cc => cc.Trim()).ToList<string>();
                 }
                 if (emailToSPlitter != null)
                 {

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Collections;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 using Error_Reporting;
 using Microsoft.WindowsCE.Forms;
@@ -90,8 +91,20 @@ namespace LorvoTix
 
             PreferenceHandler pHandler = PreferenceHandler.Instance;
             DataPreference dp = pHandler.GetCurrentDataPreference();
-            // The default preference leaves gMaxBarcodes at 0, duplicates allowed and the custom
-            // fields as they are.
+            // Fields past this preference's own, all of them for the default, are hidden, so those
+            // of an earlier preference do not stay.
+            for (int i = 0; i < 5; i++)
+            {
+                if (dp.Name == "DefaultDataPreference" || i >= dp.MetaDataList.Count)
+                {
+                    this.customTxtFields[i].Visible = false;
+                    this.customFieldLabels[i].Visible = false;
+                }
+            }
+            // The default preference puts gMaxBarcodes back at 0, allows duplicates and shows no
+            // custom field.
+            gMaxBarcodes = 0;
+            gAllowDuplicates = true;
             if (dp.Name == "DefaultDataPreference") return;//no other preferences set
 
             // Parse throws if either key is missing or malformed; frmBarcodeData_GotFocus catches
@@ -362,7 +375,8 @@ namespace LorvoTix
 
         private void btnSave_Click(object sender, EventArgs e)
         {
-            if (this.txtBarcode.Text.Trim() == string.Empty)
+            // Only a pending scan is saved: none after a search-mode scan or a save.
+            if (this.gBC == null || this.txtBarcode.Text.Trim() == string.Empty)
             {
                 MessageBox.Show("Please scan a barcode.", "Invalid Entry");
                 return;
@@ -423,6 +437,7 @@ namespace LorvoTix
                 }
                 // Cleared last, after the record has been written and the count reported.
                 this.ClearAll();
+                this.gBC = null;
             }
         }        
 
@@ -552,6 +567,28 @@ namespace LorvoTix
             }
         }
 
+        /// <summary>
+        /// A value holding a comma or a quote is written in quotes, its quotes doubled, so it stays
+        /// one column.
+        /// </summary>
+        private static string CSVField(string value)
+        {
+            if (value != null && (value.Contains(",") || value.Contains("\"")))
+            {
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Splits a CSV line on the commas outside quoted fields and unquotes those fields.
+        /// </summary>
+        private static string[] SplitCSVLine(string line)
+        {
+            return Regex.Matches(line, "(?<=^|,)(?:\"((?:[^\"]|\"\")*)\"|([^,]*))").Cast<Match>()
+                .Select(m => m.Groups[1].Success ? m.Groups[1].Value.Replace("\"\"", "\"") : m.Groups[2].Value).ToArray();
+        }
+
         int saveCSVFile(cBarcodeData bc)
         {
             FileStream fileStreamWriter = null;
@@ -568,8 +605,8 @@ namespace LorvoTix
 
                 string header = "Description, Date, Time, Barcode";
                 // Row layout is description, date, time, barcode, then one value per custom field
-                // with a non-null name. Columns split on a plain comma when the file is read back.
-                string data = bc.description + "," + bc.date + "," + bc.time + "," + bc.barcode_data;
+                // with a non-null name. A value holding a comma or a quote is quoted (CSVField).
+                string data = CSVField(bc.description) + "," + bc.date + "," + bc.time + "," + CSVField(bc.barcode_data);
 
                 // A header is written only when the file is empty. Later appends in normal mode
                 // rebuild the header from the current labels and hand it to ReplaceHeader, so the
@@ -586,7 +623,7 @@ namespace LorvoTix
                     }
                     if (header.EndsWith("," ))
                     {
-                        header.Remove((header.Length -1), 1);
+                        header = header.Remove((header.Length -1), 1);
                     }
 
                     myDataWriter.WriteLine(header);
@@ -603,7 +640,7 @@ namespace LorvoTix
 
                     if (header.EndsWith(","))
                     {
-                        header.Remove((header.Length - 1), 1);
+                        header = header.Remove((header.Length - 1), 1);
                     }
                 }
 
@@ -611,7 +648,7 @@ namespace LorvoTix
                 {
                     if (bc.getCustom_fields(i).name != null)
                     {
-                        data += "," + bc.getCustom_fields(i).value;
+                        data += "," + CSVField(bc.getCustom_fields(i).value);
                     }
                 }
 
@@ -723,18 +760,21 @@ namespace LorvoTix
                     string errMsg = fEx.Message + "\n" + fEx.StackTrace;
                     ErrorLog.CreateLog(errMsg);
                     MessageBox.Show(fEx.Message);
+                    return;
                 }
                 catch (IOException ioEx)
                 {
                     string errMsg = ioEx.Message + "\n" + ioEx.StackTrace;
                     ErrorLog.CreateLog(errMsg);
                     MessageBox.Show(ioEx.Message);
+                    return;
                 }
                 catch (Exception eForm)
                 {
                     string errMsg = eForm.Message + "\n" + eForm.StackTrace;
                     ErrorLog.CreateLog(errMsg);
                     MessageBox.Show(eForm.Message);
+                    return;
                 }
                 UpdateBarcodeCount();
                 BarcodeEventsArgs emptyArg = new BarcodeEventsArgs();
@@ -794,7 +834,6 @@ namespace LorvoTix
                 fs = new FileStream(this.csvFileName, FileMode.Open, FileAccess.Read);
                 myDataReader = new StreamReader(fs);
 
-                char[] seperator = new char[] { ',' };
                 // Clear removes the columns as well as the items, so the header is rebuilt when
                 // the first data row is read.
                 listView1.Clear();
@@ -810,7 +849,7 @@ namespace LorvoTix
                     }
                     else
                     {
-                        strFileRecord = readLine.Split(seperator);
+                        strFileRecord = SplitCSVLine(readLine);
 
                         ListViewItem item = new ListViewItem();
                         i++;
@@ -1156,7 +1195,7 @@ namespace LorvoTix
                             // Only the first line whose date, time and barcode fields are the
                             // row's is dropped, so an identical row's line stays. The header's
                             // fields are its labels.
-                            string[] fields = s.Split(',');
+                            string[] fields = SplitCSVLine(s);
                             if (removed || fields.Length < 4 || fields[1].Trim() != date || fields[2].Trim() != time || fields[3].Trim() != barcode)
                             {
                                 sw.WriteLine(s);
