@@ -8,7 +8,7 @@
  *
  * BitBlt: under Mono an HDC from Graphics.GetHdc() is libgdiplus's graphics itself, whose head
  * is an int followed by its cairo_t*. The source's cairo target is painted onto the
- * destination, then both handles are released (the caller never calls ReleaseHdc).
+ * destination; the caller releases both handles with ReleaseHdc.
  */
 #include <errno.h>
 #include <fcntl.h>
@@ -20,7 +20,7 @@
 
 #define ERROR_ALREADY_EXISTS 183
 
-/* cairo (libcairo.so.2) and libgdiplus (libgdiplus.so.0), declared by hand. */
+/* cairo (libcairo.so.2), declared by hand. */
 typedef struct _cairo cairo_t;
 typedef struct _cairo_surface cairo_surface_t;
 #define CAIRO_OPERATOR_SOURCE 1
@@ -34,7 +34,6 @@ extern void cairo_set_operator(cairo_t *cr, int op);
 extern void cairo_set_source_surface(cairo_t *cr, cairo_surface_t *surface, double x, double y);
 extern void cairo_rectangle(cairo_t *cr, double x, double y, double width, double height);
 extern void cairo_fill(cairo_t *cr);
-extern int GdipReleaseDC(void *graphics, void *hdc);
 
 struct gdip_graphics_head {
     int backend;
@@ -90,8 +89,5 @@ int BitBlt(void *hdcDest, int nXDest, int nYDest, int nWidth, int nHeight,
     cairo_fill(dest);
     cairo_restore(dest);
     cairo_surface_flush(cairo_get_target(dest));
-
-    GdipReleaseDC(hdcDest, hdcDest);
-    GdipReleaseDC(hdcSrc, hdcSrc);
     return 1;
 }

@@ -209,12 +209,16 @@ namespace LorvoTix.Tests
                 barcodes.InsertData(bc);
             }
             DataPreference preference = new DataPreference("Tight");
-            preference.DataPreferenceTable[DataPreference.MAX_BARCODE] = "1";
+            preference.DataPreferenceTable[DataPreference.MAX_BARCODE] = "0";
             preference.DataPreferenceTable[DataPreference.ALLOW_DUPLICATES] = "false";
 
-            barcodes.UpdateBarcodePreferences(preference);
             try
             {
+                // A limit of 0 keeps every record.
+                barcodes.UpdateBarcodePreferences(preference);
+                Assert.Equal(3, barcodes.RetrieveAllData().Count);
+                preference.DataPreferenceTable[DataPreference.MAX_BARCODE] = "1";
+                barcodes.UpdateBarcodePreferences(preference);
                 Assert.Equal(new[] { "303" }, barcodes.RetrieveAllData().Cast<cBarcodeData>().Select(b => b.barcode_data));
                 Assert.False(barcodes.allow_duplicates);
             }

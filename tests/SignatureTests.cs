@@ -157,6 +157,11 @@ namespace LorvoTix.Tests
             Thread.Sleep(1100);
             SignatureData third = SignAndSave("third");
 
+            // A limit of 0 keeps every record.
+            preference.DataPreferenceTable[Preference_Handler.DataPreference.MAX_SIGNATURE] = "0";
+            pad.UpdateSignaturePreferences(preference);
+            Assert.Equal(3, pad.RetrieveAllData().Count);
+            preference.DataPreferenceTable[Preference_Handler.DataPreference.MAX_SIGNATURE] = "2";
             pad.UpdateSignaturePreferences(preference);
             Assert.Equal(new[] { "third", "second" }, pad.RetrieveAllData().Cast<SignatureData>().Select(s => s.getPrintName()).ToArray());
 

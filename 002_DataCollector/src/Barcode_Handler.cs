@@ -167,14 +167,14 @@ namespace Data_Collector
             ASCIIEncoding encoding = new ASCIIEncoding();
             String bardata = encoding.GetString(rawbuffer, 0, bytesRead);
             String date, month, year, hour, min, sec;
-            // Today and Now are read separately. A scan exactly at midnight can pair one day's
-            // date with the next day's time.
-            date = (DateTime.Today.Day).ToString();
-            month = (DateTime.Today.Month).ToString();
-            year = (DateTime.Today.Year).ToString();
-            hour = (DateTime.Now.Hour).ToString();
-            min = (DateTime.Now.Minute).ToString();
-            sec = (DateTime.Now.Second).ToString();
+            // The clock is read once, so the date and the time are of the same moment.
+            DateTime now = DateTime.Now;
+            date = (now.Day).ToString();
+            month = (now.Month).ToString();
+            year = (now.Year).ToString();
+            hour = (now.Hour).ToString();
+            min = (now.Minute).ToString();
+            sec = (now.Second).ToString();
             // Zero-padding gives fixed widths, for example 3 May 2024 at 9:05:07 becomes
             // "05/03/2024" and "09:05:07". The year is never padded.
             if (date.Length < 2)
@@ -275,8 +275,8 @@ namespace Data_Collector
                 doc.XmlResolver = null;
                 doc.Load(file_name);
                 XmlNodeList barcodelist = doc.GetElementsByTagName("barcode");
-                // With a limit of 0 this loop deletes every barcode. InsertData skips the call for
-                // 0, but UpdateBarcodePreferences does not.
+                // With a limit of 0 this loop would delete every barcode, so its callers skip the
+                // call for 0, which means no limit.
                 while (barcodelist.Count > _max_barcodes)
                 {
                     XmlNode root = doc.SelectSingleNode("/barcode_data");
@@ -723,8 +723,11 @@ namespace Data_Collector
         {
             this._max_barcodes = uint.Parse((string)dataPreference.DataPreferenceTable["MaxBarcodeRetained"]);
             this._allow_duplicates = Boolean.Parse(dataPreference.DataPreferenceTable["AllowBarcodeDuplicates"].ToString());
-            // The new limit is applied at once, and a limit of 0 here empties the store.
-            this.TrimNode();
+            // The new limit is applied at once; a limit of 0 trims nothing.
+            if (this._max_barcodes > 0)
+            {
+                this.TrimNode();
+            }
         }
     }
 

@@ -133,7 +133,7 @@ namespace Data_Collector
                 new XAttribute("ID", this.id.ToString()),
                 new XElement("Latitude", this.latitude),
                 new XElement("Longitude", this.longitude),
-                new XElement("Time", this.time.ToString()),
+                new XElement("Time", this.time.ToString("o")),
                 new XElement("gpsIsSent", this.isSent.ToString()),
                 new XElement("Address",this.address));
             return root;

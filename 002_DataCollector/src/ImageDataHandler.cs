@@ -274,6 +274,14 @@ namespace Data_Collector
                     Error_Reporting.ErrorLog.CreateLog(info);
                     throw e;
                 }
+                finally
+                {
+                    // Releases the image file, so it can be trimmed or removed later.
+                    if (image != null)
+                    {
+                        image.Dispose();
+                    }
+                }
             }
             else
             {

@@ -94,9 +94,12 @@ namespace Data_Collector
             Location j;
 
             var caller = wsg.BeginReverseGeocode("", longitude, latitude, null, null);
-            // The wait result is ignored: after 10 seconds EndReverseGeocode is still called and
-            // blocks until the call ends.
-            caller.AsyncWaitHandle.WaitOne(10000, false);
+            // A call with no answer after 10 seconds is aborted, so EndReverseGeocode throws a
+            // web error instead of waiting on.
+            if (!caller.AsyncWaitHandle.WaitOne(10000, false))
+            {
+                wsg.Abort();
+            }
             Location[] nj = wsg.EndReverseGeocode(caller);
 
             // An empty result array throws here and is reported to the caller as a failure.

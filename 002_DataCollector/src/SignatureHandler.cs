@@ -442,14 +442,18 @@ namespace Data_Collector
         {
             CreateImageFilesFolder();
             Bitmap bmpVector = new Bitmap(this.Width, this.Height);
-            // The screen DC from g.GetHdc() is never passed to ReleaseHdc before g is disposed.
             Graphics g = this.CreateGraphics();
             Graphics g2 = Graphics.FromImage(bmpVector);
             IntPtr g2H = g2.GetHdc();
+            IntPtr gH = g.GetHdc();
             // 0x00CC0020 is the SRCCOPY raster operation. It copies what is on screen, including
             // the background image and the strokes, into the bitmap. The control must be visible
             // and already painted, or the bitmap captures stale pixels.
-            BitBlt(g2H, 0, 0, this.Width, this.Height, g.GetHdc(), 0, 0, 0x00CC0020);
+            BitBlt(g2H, 0, 0, this.Width, this.Height, gH, 0, 0, 0x00CC0020);
+            // Both device contexts are released before the save, which flushes the copy into the
+            // bitmap.
+            g.ReleaseHdc(gH);
+            g2.ReleaseHdc(g2H);
             bmpVector.Save(ImageFilePath + fileName + ".bmp", ImageFormat.Bmp);
             bmpVector.Dispose();
             g.Dispose();
@@ -462,12 +466,13 @@ namespace Data_Collector
         /// <param name="FileName">The file to load</param>
         public void Load(string FileName)
         {
+            StreamReader Reader = null;
             try
             {
                 //Clear the previous signature
                 Clear(true);
                 LineToDraw CurrentLine;
-                StreamReader Reader = new StreamReader(FileName);
+                Reader = new StreamReader(FileName);
                 string LoadedLine;
                 while ((LoadedLine = Reader.ReadLine()) != null)
                 {
@@ -486,7 +491,6 @@ namespace Data_Collector
                 // Records the loaded segment count, so isSignAdded reports only strokes drawn
                 // after loading.
                 this.initialPoints = Points.Count;
-                Reader.Close();
             }
             catch (FileNotFoundException ex)
             {
@@ -499,6 +503,14 @@ namespace Data_Collector
                 String logMsg = ex.Message + "\n" + ex.StackTrace;
                 ErrorLog.CreateLog(logMsg);
                 throw ex;
+            }
+            finally
+            {
+                // Closed also when a malformed line throws.
+                if (Reader != null)
+                {
+                    Reader.Close();
+                }
             }
         }
         /// <summary>
@@ -566,6 +578,15 @@ namespace Data_Collector
             {
                 // The background file is read from the application folder. A missing file makes
                 // painting throw.
+                // The earlier background and its drawing surface are released first.
+                if (GraphicsHandle != null)
+                {
+                    GraphicsHandle.Dispose();
+                }
+                if (BackGroundImage != null)
+                {
+                    BackGroundImage.Dispose();
+                }
                 BackGroundImage = new Bitmap(Path.Combine(AppPath, ImageFileName));
                 GraphicsHandle = Graphics.FromImage(BackGroundImage);
             }
@@ -817,9 +838,9 @@ namespace Data_Collector
                 try
                 {
                     // maxNumToStore is unsigned, so the int count is promoted to long for this
-                    // comparison, and a count of 0 is never above any limit. The cast below
-                    // assumes the limit fits in an int.
-                    if (sDataAll.Count > maxNumToStore)
+                    // comparison, and a count of 0 is never above any limit. A limit of 0 trims
+                    // nothing. The cast below assumes the limit fits in an int.
+                    if (maxNumToStore > 0 && sDataAll.Count > maxNumToStore)
                     {
                         XDocument xmlFile = XDocument.Load(XmlFileName);
                         XElement root = xmlFile.Root;
