@@ -103,8 +103,14 @@ namespace Authentication_Handler
             // will be, allocate the buffer long enough to hold cypherTextBytes.
             byte[] plainTextBytes = new byte[cypherTextBytes.Length];
 
-            // Start decrypting.
-            int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            // Start decrypting. Read may return fewer bytes than asked, so it is called until the
+            // stream ends.
+            int decryptedByteCount = 0;
+            int bytesRead;
+            while ((bytesRead = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0)
+            {
+                decryptedByteCount += bytesRead;
+            }
 
             // Close both the MemoryStream and the CryptoStream.
             memoryStream.Close();
