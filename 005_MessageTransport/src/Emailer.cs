@@ -425,7 +425,11 @@ namespace Message_Transport
 
                 enumerator.Reset(); 
 
-                contact.Delete(); 
+                // A contact that is no longer stored has nothing left to delete.
+                if (contact != null)
+                {
+                    contact.Delete(); 
+                }
 
                 oibContactList.Remove(oibContact);
                 contactEmailList.Remove(oibContact.Email); 
