@@ -458,8 +458,9 @@ namespace Preference_Handler
         public void DeleteDataPreference(string preferenceName)
         {
 
-            //delete the actual node(whole) element
-            foreach (XElement xElementIterator in dataPreferenceList)
+            //delete the actual node(whole) element; a copy of the list is walked, since removing
+            //a node ends a walk of the live list
+            foreach (XElement xElementIterator in dataPreferenceList.ToList())
             {
                 if (xElementIterator.Element("Name").Value == preferenceName)
                 {
