@@ -124,11 +124,13 @@ namespace LorvoTix.Tests
             Assert.Empty(StoredBarcodes());
 
             Ui.Field<TextBox>(form, "txtField2").Text = "A1";
+            Ui.Field<TextBox>(form, "txtDesc").Text = "Shelf Description";
             Ui.Click(form, "btnSave");
 
             cBarcodeData stored = handler.RetrieveData("444");
             Assert.Equal("A1", stored.getCustom_fields(1).value);
             Assert.Equal("444,2,A1", File.ReadAllLines(csvFile)[1].Split(new[] { ',' }, 4)[3]);
+            Assert.Equal("Shelf Description", List.Items[0].Text);
 
             // A search-mode scan leaves no scan pending, so Save saves nothing again.
             using (MessageBoxes boxes = new MessageBoxes())

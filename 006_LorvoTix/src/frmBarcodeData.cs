@@ -704,8 +704,8 @@ namespace LorvoTix
             try
             {
 
-                // Same rename-and-copy scheme as RemoveCSVItem. Any line that contains the text
-                // Description is treated as the header and replaced.
+                // Same rename-and-copy scheme as RemoveCSVItem. A line that starts as the header
+                // does is the header and is replaced; a description holding "Description" stays.
                 File.Move(csvFileName, tempCsvFileName);
 
                 using (StreamWriter sw = new StreamWriter(csvFileName))
@@ -716,7 +716,7 @@ namespace LorvoTix
                         while ((s = sr.ReadLine()) != null)
                         {
 
-                            if (s.Contains("Description"))
+                            if (s.StartsWith("Description, Date, Time, Barcode"))
                             {
                                 sw.WriteLine(header);
                             }
@@ -844,7 +844,7 @@ namespace LorvoTix
                 {
                     readLine = myDataReader.ReadLine();
                     // Header lines and blank lines are skipped and are not counted as records.
-                    if ( readLine.StartsWith("Description")|| readLine == string.Empty) {
+                    if ( readLine.StartsWith("Description, Date, Time, Barcode")|| readLine == string.Empty) {
                         //skip row
                     }
                     else
