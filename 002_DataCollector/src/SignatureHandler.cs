@@ -576,8 +576,6 @@ namespace Data_Collector
         {
             try
             {
-                // The background file is read from the application folder. A missing file makes
-                // painting throw.
                 // The earlier background and its drawing surface are released first.
                 if (GraphicsHandle != null)
                 {
@@ -587,6 +585,8 @@ namespace Data_Collector
                 {
                     BackGroundImage.Dispose();
                 }
+                // The background file is read from the application folder. A missing file makes
+                // painting throw.
                 BackGroundImage = new Bitmap(Path.Combine(AppPath, ImageFileName));
                 GraphicsHandle = Graphics.FromImage(BackGroundImage);
             }

@@ -40,6 +40,10 @@ namespace LorvoTix
         private int SCAN_MODE_FAST = 1;
         private int SCAN_MODE_NORMAL = 2;
         /// <summary>
+        /// The start of the CSV header line; the custom field labels follow it.
+        /// </summary>
+        private const string CSV_HEADER = "Description, Date, Time, Barcode";
+        /// <summary>
         /// Stays 0 until a non-default preference is loaded.
         /// </summary>
         private uint gMaxBarcodes;
@@ -603,7 +607,7 @@ namespace LorvoTix
 
                 myDataWriter = new StreamWriter(fileStreamWriter);
 
-                string header = "Description, Date, Time, Barcode";
+                string header = CSV_HEADER;
                 // Row layout is description, date, time, barcode, then one value per custom field
                 // with a non-null name. A value holding a comma or a quote is quoted (CSVField).
                 string data = CSVField(bc.description) + "," + bc.date + "," + bc.time + "," + CSVField(bc.barcode_data);
@@ -716,7 +720,7 @@ namespace LorvoTix
                         while ((s = sr.ReadLine()) != null)
                         {
 
-                            if (s.StartsWith("Description, Date, Time, Barcode"))
+                            if (s.StartsWith(CSV_HEADER))
                             {
                                 sw.WriteLine(header);
                             }
@@ -844,7 +848,7 @@ namespace LorvoTix
                 {
                     readLine = myDataReader.ReadLine();
                     // Header lines and blank lines are skipped and are not counted as records.
-                    if ( readLine.StartsWith("Description, Date, Time, Barcode")|| readLine == string.Empty) {
+                    if ( readLine.StartsWith(CSV_HEADER)|| readLine == string.Empty) {
                         //skip row
                     }
                     else
