@@ -42,7 +42,7 @@ namespace LorvoTix.Tests
             }
             File.Delete(ProgramFolder.Combine("Contacts.xml"));
             // Written before anything reads the preferences, so none is missing at start.
-            Preference_Handler.DefaultPreferenceWriter.WiteFile();
+            Preference_Handler.DefaultPreferenceWriter.WriteFile();
         }
     }
 

@@ -117,7 +117,7 @@ namespace Preference_Handler
 
         #endregion
 
-        #region MethodsF
+        #region Methods
 
         /// <summary>
         /// Validate the entries for the preference, entries  in the hash table are expected to be one of the below

@@ -24,7 +24,7 @@ namespace Preference_Handler
         /// This method is called when the configuration file is being created for the first time 
         /// or when user hits reset defaults button
         /// </summary>
-        public static void WiteFile()
+        public static void WriteFile()
         {
 
             try

@@ -47,7 +47,7 @@ namespace Preference_Handler
 
                 // The defaults are rewritten before loading again, so the second load reads a file
                 // that was just created.
-                DefaultPreferenceWriter.WiteFile();
+                DefaultPreferenceWriter.WriteFile();
                 xmlDoc = XDocument.Load(configFileName);
 
 
@@ -450,7 +450,7 @@ namespace Preference_Handler
         }
         #endregion 
 
-        #region Delete Operations for DataPremark
+        #region Delete Operations for DataPreference
         /// <summary>
         /// Every entry with a matching name is removed. If the deleted entry was the current one,
         /// the current selection falls back to the default.
@@ -669,9 +669,9 @@ namespace Preference_Handler
   
 
 
-            DataPreference dbPreference = new DataPreference(element.Element("Name").Value);
-            List<string> metaList = dbPreference.MetaDataList;
-            Hashtable hashtable = dbPreference.DataPreferenceTable;
+            DataPreference dataPreference = new DataPreference(element.Element("Name").Value);
+            List<string> metaList = dataPreference.MetaDataList;
+            Hashtable hashtable = dataPreference.DataPreferenceTable;
             IEnumerable<XElement> customFieldNodes = element.Elements("CustomField");
             //adding to meta data using the node.value 
             foreach (XElement node in customFieldNodes)
@@ -745,7 +745,7 @@ namespace Preference_Handler
                     }
             #endregion
 
-            return dbPreference;
+            return dataPreference;
         }
 
         /// <summary>
