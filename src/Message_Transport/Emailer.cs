@@ -414,11 +414,11 @@ namespace Message_Transport
                 Contact contact = null;
                 while (enumerator.MoveNext())
                 {
-                    Contact congact = enumerator.Current; 
-                    if (congact.FirstName == oibContact.FirstName &&
-                        congact.LastName == oibContact.LastName && congact.Email1Address == oibContact.Email)
+                    Contact currentContact = enumerator.Current; 
+                    if (currentContact.FirstName == oibContact.FirstName &&
+                        currentContact.LastName == oibContact.LastName && currentContact.Email1Address == oibContact.Email)
                     {
-                        contact = congact;
+                        contact = currentContact;
                         break; 
                     }
                 }
