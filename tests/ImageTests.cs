@@ -99,7 +99,7 @@ namespace LorvoTix.Tests
 
             Preference_Handler.DataPreference preference = new Preference_Handler.DataPreference("TwoImages");
             preference.DataPreferenceTable[Preference_Handler.DataPreference.MAX_IMAGE] = "2";
-            ImageDataHandler.Instance.UpdatesImagePreferences(preference);
+            ImageDataHandler.Instance.UpdateImagePreferences(preference);
 
             Assert.Null(ImageDataHandler.Instance.RetrieveData(oldest.GetGuid()));
             Assert.False(File.Exists(oldest.GetPath()));

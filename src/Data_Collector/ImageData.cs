@@ -69,42 +69,42 @@ namespace Data_Collector
 
             switch (format)
             {
-                case 3:
+                case (uint)CaptureImage.ImageFormat.BMP:
                     ciImageFormat = CaptureImage.ImageFormat.BMP;
                     break;
-                case 1:
+                case (uint)CaptureImage.ImageFormat.JPEG:
                     ciImageFormat = CaptureImage.ImageFormat.JPEG;
                     break;
-                case 4:
+                case (uint)CaptureImage.ImageFormat.TIFF:
                     ciImageFormat = CaptureImage.ImageFormat.TIFF;
                     break;
             }
 
             switch (bitsPerPixel)
             {
-                case 1:
+                case (uint)CaptureImage.BitsPerPix.BPP_1:
                     ciBitsPerPixel = CaptureImage.BitsPerPix.BPP_1;
                     break;
-                case 4:
+                case (uint)CaptureImage.BitsPerPix.BPP_4:
                     ciBitsPerPixel = CaptureImage.BitsPerPix.BPP_4;
                     break;
-                case 8:
+                case (uint)CaptureImage.BitsPerPix.BPP_8:
                     ciBitsPerPixel = CaptureImage.BitsPerPix.BPP_8;
                     break;
             }
 
             switch (resolution)
             {
-                case 1:
+                case (uint)CaptureImage.Resolutions.Full:
                     ciResolution = CaptureImage.Resolutions.Full;
                     break;
-                case 2:
+                case (uint)CaptureImage.Resolutions.OneQuarter:
                     ciResolution = CaptureImage.Resolutions.OneQuarter;
                     break;
-                case 3:
+                case (uint)CaptureImage.Resolutions.OneNinth:
                     ciResolution = CaptureImage.Resolutions.OneNinth;
                     break;
-                case 4:
+                case (uint)CaptureImage.Resolutions.OneSixteenth:
                     ciResolution = CaptureImage.Resolutions.OneSixteenth;
                     break;
             }
@@ -235,10 +235,9 @@ namespace Data_Collector
         //Create an XElement from members
         public XElement ToXML()
         {
-            // Format, bit depth and resolution are written as their enums' underlying numbers.
-            // Reading them back through the constructor works only if those numbers match the
-            // codes its switches accept. Quality is written for every format. Time uses the
-            // round-trip "o" pattern so it parses back without loss.
+            // Format, bit depth and resolution are written as their enums' underlying numbers,
+            // which the constructor's switches read back. Quality is written for every format.
+            // Time uses the round-trip "o" pattern so it parses back without loss.
             XElement root = new XElement("imageData",
                                 new XAttribute("id", gID.ToString()),
                                 new XElement("path", szImagePath),
@@ -256,9 +255,7 @@ namespace Data_Collector
 
         public override string ToString()
         {
-            String ret = String.Empty;
-
-            ret  = "ID: " + gID.ToString("B") +  "\nFile Location: " + szImagePath +
+            String ret = "ID: " + gID.ToString("B") +  "\nFile Location: " + szImagePath +
                                 "\nTime: " + dtCreationDate.ToString("o") + "\nWidth: " + uiWidth.ToString() +
                                 "\nHeight: " + uiHeight.ToString() + "\nType: ";
             // Any format other than BMP or JPEG, an unset one included, prints as TIFF. The

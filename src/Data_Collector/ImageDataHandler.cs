@@ -261,9 +261,8 @@ namespace Data_Collector
 
                     #endregion
 
-                    // Adding the record can trim the oldest entries, this one included if the
-                    // limit is zero... except zero disables trimming, so only a limit below the
-                    // new count removes old ones.
+                    // Adding the record trims the oldest entries past a limit above zero; zero
+                    // disables trimming.
                     InsertData(imageData);
 
                     return imageData;
@@ -592,7 +591,7 @@ namespace Data_Collector
             imageStorageNode.Save(imageStorageFilePath);
  
         }
-        public void UpdatesImagePreferences(DataPreference current)
+        public void UpdateImagePreferences(DataPreference current)
         {
             storageThreshold = uint.Parse((string)current.DataPreferenceTable["MaxImageRetained"]);
             TrimNode();

@@ -44,19 +44,16 @@ namespace Data_Collector
         public String ReverseGeocodeGeomicro(double lat, double lon)
         {
             // Longitude goes before latitude in the service call, so the fields are stored first
-            // and read by GetAddressAsync.
-            WebException we;
-            Exception e;
+            // and read by GetAddress.
             latitude = lat;
             longitude = lon;
             address = null; // Each call starts with no address
             try // Gets the response from the server, retrying once on a web error
             {               
-                GetAddressAsync();               
+                GetAddress();               
             }
-            catch (WebException e1)
+            catch (WebException)
             {
-                we = e1;
                 // A web error gets one retry on a fresh proxy with credentials set again; a second
                 // failure is logged and null is returned.
                 wsg = new WSGeocode.WSGeocode();
@@ -65,21 +62,19 @@ namespace Data_Collector
 
                 try
                 {
-                    GetAddressAsync();
+                    GetAddress();
                 }
 
-                catch (Exception e2)
+                catch (Exception e)
                 {
-                    e = e2;
                     if (address == null)
                     {
                         Error_Reporting.ErrorLog.CreateLog("ReverseGeocoder: " + e.Message);
                     }
                 }
             }
-            catch(Exception e3) 
+            catch(Exception e) 
             {
-                e = e3;
                 Error_Reporting.ErrorLog.CreateLog("Reverse Geocoder: " + e.Message);
 
                 return null;
@@ -88,11 +83,8 @@ namespace Data_Collector
             return address;
         }
 
-        private void GetAddressAsync()
+        private void GetAddress()
         {
-            WSGeocode.Address i = null;
-            Location j;
-
             var caller = wsg.BeginReverseGeocode("", longitude, latitude, null, null);
             // A call with no answer after 10 seconds is aborted, so EndReverseGeocode throws a
             // web error instead of waiting on.
@@ -100,20 +92,18 @@ namespace Data_Collector
             {
                 wsg.Abort();
             }
-            Location[] nj = wsg.EndReverseGeocode(caller);
+            Location[] locations = wsg.EndReverseGeocode(caller);
 
             // An empty result array throws here and is reported to the caller as a failure.
-            j = nj[0];
+            WSGeocode.Address found = locations[0].address;
 
-            i = j.address;
-
-            if (i == null)
+            if (found == null)
             {
                 address = null;
                 return;
             }
 
-            address = i.displayText;
+            address = found.displayText;
         }
 
     }

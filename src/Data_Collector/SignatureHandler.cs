@@ -35,7 +35,7 @@ namespace Data_Collector
 
         private string foldername = AppPath + "\\Data\\";
         private string XmlFileName = AppPath + "\\Data\\signatures.xml";
-        private string ImageFileName = "";
+        private string BackgroundImageFileName = "";
 
         protected uint maxNumToStore = int.MaxValue;
 
@@ -76,7 +76,7 @@ namespace Data_Collector
             // The preference must hold a non-negative integer string. A missing or invalid value
             // throws from the constructor, and the int.MaxValue default then never applies.
             maxNumToStore = uint.Parse((string)curPref.DataPreferenceTable["MaxSignatureRetained"]);
-            ImageFileName = "signhere.png";
+            BackgroundImageFileName = "signhere.png";
             this.initialPoints = 0;
         }
         #endregion
@@ -427,9 +427,9 @@ namespace Data_Collector
         /// returns the name of the background image file that the application is using for the signature
         /// </summary>
         /// <returns></returns>
-        public string GetImageFilesFolder()
+        public string GetBackgroundImageFileName()
         {
-            return ImageFileName;
+            return BackgroundImageFileName;
         }
 
 
@@ -441,23 +441,23 @@ namespace Data_Collector
         public string CreateImageFile(string fileName)
         {
             CreateImageFilesFolder();
-            Bitmap bmpVector = new Bitmap(this.Width, this.Height);
-            Graphics g = this.CreateGraphics();
-            Graphics g2 = Graphics.FromImage(bmpVector);
-            IntPtr g2H = g2.GetHdc();
-            IntPtr gH = g.GetHdc();
+            Bitmap signatureBitmap = new Bitmap(this.Width, this.Height);
+            Graphics screenGraphics = this.CreateGraphics();
+            Graphics bitmapGraphics = Graphics.FromImage(signatureBitmap);
+            IntPtr bitmapHdc = bitmapGraphics.GetHdc();
+            IntPtr screenHdc = screenGraphics.GetHdc();
             // 0x00CC0020 is the SRCCOPY raster operation. It copies what is on screen, including
             // the background image and the strokes, into the bitmap. The control must be visible
             // and already painted, or the bitmap captures stale pixels.
-            BitBlt(g2H, 0, 0, this.Width, this.Height, gH, 0, 0, 0x00CC0020);
+            BitBlt(bitmapHdc, 0, 0, this.Width, this.Height, screenHdc, 0, 0, 0x00CC0020);
             // Both device contexts are released before the save, which flushes the copy into the
             // bitmap.
-            g.ReleaseHdc(gH);
-            g2.ReleaseHdc(g2H);
-            bmpVector.Save(ImageFilePath + fileName + ".bmp", ImageFormat.Bmp);
-            bmpVector.Dispose();
-            g.Dispose();
-            g2.Dispose();
+            screenGraphics.ReleaseHdc(screenHdc);
+            bitmapGraphics.ReleaseHdc(bitmapHdc);
+            signatureBitmap.Save(ImageFilePath + fileName + ".bmp", ImageFormat.Bmp);
+            signatureBitmap.Dispose();
+            screenGraphics.Dispose();
+            bitmapGraphics.Dispose();
             return ImageFilePath + fileName + ".bmp";
         }
         /// <summary>
@@ -482,10 +482,10 @@ namespace Data_Collector
                     // StartY, EndX, EndY, matching what CreateTextFile writes. A short or
                     // non-numeric line throws, and the exception is logged and rethrown.
                     string[] Values = LoadedLine.Split(Delimiter.ToCharArray());
-                    CurrentLine.StartX = int.Parse(Values[0].ToString());
-                    CurrentLine.StartY = int.Parse(Values[1].ToString());
-                    CurrentLine.EndX = int.Parse(Values[2].ToString());
-                    CurrentLine.EndY = int.Parse(Values[3].ToString());
+                    CurrentLine.StartX = int.Parse(Values[0]);
+                    CurrentLine.StartY = int.Parse(Values[1]);
+                    CurrentLine.EndX = int.Parse(Values[2]);
+                    CurrentLine.EndY = int.Parse(Values[3]);
                     Points.Add(CurrentLine);
                 }
                 // Records the loaded segment count, so isSignAdded reports only strokes drawn
@@ -587,7 +587,7 @@ namespace Data_Collector
                 }
                 // The background file is read from the application folder. A missing file makes
                 // painting throw.
-                BackGroundImage = new Bitmap(Path.Combine(AppPath, ImageFileName));
+                BackGroundImage = new Bitmap(Path.Combine(AppPath, BackgroundImageFileName));
                 GraphicsHandle = Graphics.FromImage(BackGroundImage);
             }
             catch (ArgumentNullException ex)

@@ -80,8 +80,7 @@ namespace Data_Collector
       
         public override string ToString()
         {
-            string s = "";
-            s = "Barcode Data: " + this._barcode_data
+            string s = "Barcode Data: " + this._barcode_data
                 + Environment.NewLine + "Date :" + this._date
                 + Environment.NewLine + "Time: " + this._time
                 + Environment.NewLine + "GUID: " + this._guid;
@@ -139,14 +138,13 @@ namespace Data_Collector
         /// <summary>
         /// new Guid throws when _guid is null or not in a recognised Guid format.
         /// </summary>
-        public Guid GetGuid() { Guid g = new Guid(this._guid); return g; }
+        public Guid GetGuid() { return new Guid(this._guid); }
         public DateTime GetCreationTime()
         {
             String s = this.date + " " + this.time;
             // Parsing uses the current culture. The joined date and time must be in a form that
             // culture accepts, or a FormatException is thrown.
-            DateTime t = DateTime.Parse(s);
-            return t;
+            return DateTime.Parse(s);
         }
 
     }
