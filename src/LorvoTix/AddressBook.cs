@@ -40,7 +40,7 @@ namespace LorvoTix
         private List<OIBContact> contactList;
 
        
-        internal OIBContact obCOn;
+        internal OIBContact newContact;
 
         /// <summary>
         /// Shared Emailer instance that every action on this form goes through.
@@ -479,13 +479,13 @@ namespace LorvoTix
             {
                 newAddress.ShowDialog();
 
-                // obCOn must be non-null here and in the finally block. A null FirstName after the
-                // dialog closes means no contact was entered.
-                if (obCOn.FirstName != null)
+                // newContact must be non-null here and in the finally block. A null FirstName after
+                // the dialog closes means no contact was entered.
+                if (newContact.FirstName != null)
                 {
-                    string firstName = this.obCOn.FirstName;
-                        string lastName = this.obCOn.LastName;
-                        string email = this.obCOn.Email;
+                    string firstName = this.newContact.FirstName;
+                        string lastName = this.newContact.LastName;
+                        string email = this.newContact.Email;
 
                         ListViewItem item = new ListViewItem(firstName);
                         item.SubItems.Add(lastName);
@@ -516,7 +516,7 @@ namespace LorvoTix
 
                         // The row is shown before the store call. If AddContact throws, the catch
                         // closes the form.
-                        mailer.AddContact(ref obCOn);
+                        mailer.AddContact(ref newContact);
 
                         listView1.Update();
                         InitializeMenu();
@@ -535,9 +535,9 @@ namespace LorvoTix
             {
                 // Reset so the next dialog starts from a null FirstName and an earlier entry is
                 // not added again.
-                this.obCOn.FirstName = null;
-                this.obCOn.LastName = null;
-                this.obCOn.Email = null;
+                this.newContact.FirstName = null;
+                this.newContact.LastName = null;
+                this.newContact.Email = null;
 
                 // A form shown with ShowDialog is hidden, not disposed, when it closes.
                 if (!newAddress.IsDisposed)

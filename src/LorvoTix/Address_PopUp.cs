@@ -27,7 +27,7 @@ namespace LorvoTix
         private Label label_CC;
         private Button button_OK;
         private Button button_cancel;
-        private InsertAddressEventHandler h;
+        private InsertAddressEventHandler insertAddressHandler;
 
         private AddressBook addressBook;
         private List<string> emailToList;
@@ -52,8 +52,8 @@ namespace LorvoTix
 
        public event InsertAddressEventHandler insertAddEvent
         {
-            add { h += value; }
-            remove { h -= value; }
+            add { insertAddressHandler += value; }
+            remove { insertAddressHandler -= value; }
         }
 
         private void link_AddressBook_TO_Click(object sender, EventArgs e)
@@ -192,8 +192,8 @@ namespace LorvoTix
         {
             try
             {
-                List<string> emailToSPlitter=null;
-                List<string> emailCcSPlitter=null;
+                List<string> toAddresses=null;
+                List<string> ccAddresses=null;
                 if (textBox_TO.Text == string.Empty && textBox_CC.Text == string.Empty)
                 {
                     MessageBox.Show("Enter valid to address");
@@ -207,7 +207,7 @@ namespace LorvoTix
                     {
                         textBox_TO.Text = textBox_TO.Text.Substring(0, textBox_TO.Text.Length - 1);
                     }
-                    emailToSPlitter = textBox_TO.Text.Split(';', ',').Select(to => to.Trim()).ToList<string>();
+                    toAddresses = textBox_TO.Text.Split(';', ',').Select(to => to.Trim()).ToList<string>();
                 }
                 if (textBox_CC.Text != string.Empty)
                 {
@@ -215,21 +215,21 @@ namespace LorvoTix
                     {
                         textBox_CC.Text = textBox_CC.Text.Substring(0, textBox_CC.Text.Length - 1);
                     }
-                    emailCcSPlitter = textBox_CC.Text.Split(';', ',').Select(cc => cc.Trim()).ToList<string>();
+                    ccAddresses = textBox_CC.Text.Split(';', ',').Select(cc => cc.Trim()).ToList<string>();
                 }
-                if (emailToSPlitter != null)
+                if (toAddresses != null)
                 {
-                    for (int i = 0; i < emailToSPlitter.Count; i++)
+                    for (int i = 0; i < toAddresses.Count; i++)
                     {
                         // Step back after removing so the element shifted into slot i is checked
                         // too.
-                        if (emailToSPlitter[i] == string.Empty)
+                        if (toAddresses[i] == string.Empty)
                         {
-                            emailToSPlitter.RemoveAt(i);
+                            toAddresses.RemoveAt(i);
                             i--;
                         }
                     }
-                    foreach (string to in emailToSPlitter)
+                    foreach (string to in toAddresses)
                     {
                         if (IsValidEmailId(to) == false)
                         {
@@ -238,17 +238,17 @@ namespace LorvoTix
                         }
                     }
                 }
-                if (emailCcSPlitter != null)
+                if (ccAddresses != null)
                 {
-                    for (int i = 0; i < emailCcSPlitter.Count; i++)
+                    for (int i = 0; i < ccAddresses.Count; i++)
                     {
-                        if (emailCcSPlitter[i] == string.Empty)
+                        if (ccAddresses[i] == string.Empty)
                         {
-                            emailCcSPlitter.RemoveAt(i);
+                            ccAddresses.RemoveAt(i);
                             i--;
                         }
                     }
-                    foreach (string cc in emailCcSPlitter)
+                    foreach (string cc in ccAddresses)
                     {
                         if (IsValidEmailId(cc) == false)
                         {
@@ -259,9 +259,9 @@ namespace LorvoTix
                 }
                 // Either list is null when its box was empty; at least one is non-null after the
                 // check above.
-                if (h != null)
+                if (insertAddressHandler != null)
                 {
-                    h(new EmailAddressEventArgs(emailToSPlitter, emailCcSPlitter), this);
+                    insertAddressHandler(new EmailAddressEventArgs(toAddresses, ccAddresses), this);
                 }
 				
                 textBox_CC.Text = String.Empty;
@@ -294,8 +294,8 @@ namespace LorvoTix
             {
                 return false;
             }
-            int m = emailAd.IndexOf("\"");
-            if (m != -1)
+            int quoteIndex = emailAd.IndexOf("\"");
+            if (quoteIndex != -1)
             {//there is at least one quote;
                 // Splitting on n quotes gives n+1 parts, so an even part count means an odd number
                 // of quotes. Spaces are allowed only when the quotes are balanced.
@@ -343,7 +343,7 @@ namespace LorvoTix
         private void textBox_TO_KeyPress(object sender, KeyPressEventArgs e)
         {
             emailList = mailer.GetAutoCompletionAddress();
-            if (e.KeyChar == 8 || e.KeyChar == '.' || e.KeyChar == '\r')
+            if (e.KeyChar == (char)Keys.Back || e.KeyChar == '.' || e.KeyChar == '\r')
             {
                 return;
             }
@@ -357,15 +357,15 @@ namespace LorvoTix
             // The fragment is the text before the selection; a selected completed tail is what
             // the key replaces.
             string typedText = box.Text.Substring(0, box.SelectionStart);
-            string recepientMatched = null;
+            string recipientMatched = null;
             int selectionIndex = box.SelectionStart;
             string enteredString = null;
-            int lastIndexOfSemikoln = typedText.LastIndexOf(';');
+            int lastIndexOfSemicolon = typedText.LastIndexOf(';');
             int lastIndexOfComma = typedText.LastIndexOf(',');
             int startIndex = 0;
-            if (lastIndexOfSemikoln > lastIndexOfComma)
+            if (lastIndexOfSemicolon > lastIndexOfComma)
             {
-                startIndex = lastIndexOfSemikoln + 1;
+                startIndex = lastIndexOfSemicolon + 1;
             }
             else
             {
@@ -389,11 +389,11 @@ namespace LorvoTix
             {
                 if (emailList[i].StartsWith(enteredString, StringComparison.CurrentCultureIgnoreCase))
                 {
-                    recepientMatched = emailList[i];
+                    recipientMatched = emailList[i];
                     break;
                 }
             }
-            if (recepientMatched == null)
+            if (recipientMatched == null)
             {
                 return;
             }
@@ -401,11 +401,11 @@ namespace LorvoTix
             {
                 if (startIndex != 0)
                 {
-                    box.Text = typedText.Remove(startIndex, enteredString.Length - 1) + recepientMatched;
+                    box.Text = typedText.Remove(startIndex, enteredString.Length - 1) + recipientMatched;
                 }
                 else
                 {
-                    box.Text = recepientMatched;
+                    box.Text = recipientMatched;
                 }
                 box.SelectionStart = selectionIndex;
                 box.SelectionLength = box.Text.Length - box.SelectionStart;

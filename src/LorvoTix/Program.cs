@@ -30,8 +30,8 @@ namespace LorvoTix
 
                 // The last Win32 error is read at once, before any other call can overwrite the
                 // already-exists code set by CreateEvent.
-                int i32 = Marshal.GetLastWin32Error();
-                if (i32 == Native.ERROR_ALREADY_EXISTS)
+                int lastError = Marshal.GetLastWin32Error();
+                if (lastError == Native.ERROR_ALREADY_EXISTS)
                 {
                     //another instance of our app is already running.
                     OneInstance = false;

@@ -121,7 +121,7 @@ namespace LorvoTix
             {
                 this.customTxtFields[i].Visible = true;
                 this.customFieldLabels[i].Visible = true;
-                this.customFieldLabels[i].Text = dp.MetaDataList[i].ToString();
+                this.customFieldLabels[i].Text = dp.MetaDataList[i];
             } //end for
             //initialize the listview according to field count and this current date if listview is empty
             initializeListView();
@@ -331,7 +331,7 @@ namespace LorvoTix
             int field = checkFields();
             string barcode = txtBarcode.Text.Trim();
             string desc = txtDesc.Text;
-            string[] customTago = new string[5];
+            string[] customValues = new string[5];
             // In fast mode every scan is already saved, so Done just closes.
             if (getScanMode() != this.SCAN_MODE_NORMAL)
             {
@@ -352,13 +352,13 @@ namespace LorvoTix
                         //save values of textboxes in a temp array, then clear all textboxes
                         for (int i = 0; i < 5; i++)
                         {
-                            customTago[i] = customTxtFields[i].Text;
+                            customValues[i] = customTxtFields[i].Text;
                         }
                         this.txtBarcode.Text = barcode;
                         this.txtDesc.Text = desc;
                         for (int i = 0; i < 5; i++)
                         {
-                            customTxtFields[i].Text = customTago[i];
+                            customTxtFields[i].Text = customValues[i];
                         }
 
                         
@@ -545,10 +545,8 @@ namespace LorvoTix
             try
             {
                 Guid guidOut = new Guid(this.txtBarcode.Text.Trim());
-                cBarcodeData bcData = new cBarcodeData();
-
                 bc_handler.RemoveData(guidOut);
-                bcData = (cBarcodeData)bc_handler.RetrieveData(guidOut);
+                cBarcodeData bcData = (cBarcodeData)bc_handler.RetrieveData(guidOut);
 
                 if (bcData == null)
                 {
@@ -802,7 +800,6 @@ namespace LorvoTix
             // WriteListHeader() once data rows are read.
             if (getScanMode() == SCAN_MODE_FAST)
             {
-                ColumnHeader header = new ColumnHeader();
                 this.listView1.Columns.Clear();
                 this.listView1.Columns.Add("Description", 120, HorizontalAlignment.Left);
                 this.listView1.Columns.Add("Date", 70, HorizontalAlignment.Left);
@@ -988,7 +985,7 @@ namespace LorvoTix
                 
                 for (int i = 0; i < prefHandler.GetCurrentDataPreference().MetaDataList.Count; i++)
                 {
-                    listView1.Columns.Add(prefHandler.GetCurrentDataPreference().MetaDataList[i].ToString(), 70, HorizontalAlignment.Left);
+                    listView1.Columns.Add(prefHandler.GetCurrentDataPreference().MetaDataList[i], 70, HorizontalAlignment.Left);
                 }
                 listView1.Columns.Add("Date", 70, HorizontalAlignment.Left);
                 this.listView1.Columns.Add("Time", 70, HorizontalAlignment.Left);
@@ -1014,8 +1011,7 @@ namespace LorvoTix
                 MessageBox.Show("Please select a row to delete", "Invalid Row");
                 return;
             }
-            DialogResult action = new DialogResult();
-            action = MessageBox.Show("Are you sure you want to delete row " + (selected + 1).ToString() + "?", "Delete Row", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
+            DialogResult action = MessageBox.Show("Are you sure you want to delete row " + (selected + 1).ToString() + "?", "Delete Row", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2);
             if (action == DialogResult.Yes)
             {
                 RemoveCSVItem(selected);
