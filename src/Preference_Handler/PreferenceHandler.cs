@@ -404,7 +404,7 @@ namespace Preference_Handler
         {
             try
             {
-                return xmlHelper.GetCurrentLftpPreference();
+                return xmlHelper.GetCurrentLFtpPreference();
             }
             catch (Exception ex)
             {

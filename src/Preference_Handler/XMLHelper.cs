@@ -818,7 +818,7 @@ namespace Preference_Handler
 
 
         }
-        public LocalFileTransferPreference GetCurrentLftpPreference()
+        public LocalFileTransferPreference GetCurrentLFtpPreference()
         {
 
 
