@@ -1098,23 +1098,23 @@ namespace LorvoTix
         private void mnuDeleteSelectedItems_Click(object sender, EventArgs e)
         {
             //check if any checkbox is selected
-            int c = 0; //counter
+            int checkedCount = 0;
             foreach (ListViewItem item in listView1.Items)
             {
                 if (item.Checked)
                 {
-                    c++;
+                    checkedCount++;
                 } //end if
             } //end foreach
 
-            if (c == 0)
+            if (checkedCount == 0)
             {
                 MessageBox.Show("Please select item(s) to be deleted.", "Select Items");
                 return;
             } //end if
 
             DialogResult action = MessageBox.Show("This action permanently deletes all selected items.\n\nAre you sure you want to continue?",
-                                                        "Delete " + c.ToString() + " Items?", 
+                                                        "Delete " + checkedCount.ToString() + " Items?", 
                                                         MessageBoxButtons.YesNo, MessageBoxIcon.Hand, 
                                                         MessageBoxDefaultButton.Button2);
             if (action == DialogResult.No) return;
